@@ -1,0 +1,60 @@
+using System.Linq;
+using BELROREN.Search.Library.Core;
+using Lucene.Net.Analysis;
+using Lucene.Net.QueryParsers;
+using Lucene.Net.Search;
+using Lucene.Net.Util;
+
+namespace BELROREN.Search.Library.Analyzer
+{
+	/// <summary>
+	/// Query parser that turns range queries on Integer or DateTime fields into numeric range
+	/// queries; other fields fall back to term ranges.
+	/// </summary>
+	public class CustomRangeQuery : MultiFieldQueryParser
+	{
+		public SearchField[] Fields { get; set; }
+
+		public CustomRangeQuery(string[] fieldNames, Lucene.Net.Analysis.Analyzer analyzer, params SearchField[] fields)
+			: base(fieldNames, analyzer)
+		{
+			Fields = fields;
+		}
+
+		public CustomRangeQuery(Version matchVersion, string[] fieldNames, Lucene.Net.Analysis.Analyzer analyzer, params SearchField[] fields) : base(matchVersion, fieldNames, analyzer)
+		{
+			Fields = fields;
+		}
+
+		protected override Query GetRangeQuery(string field, string part1, string part2, bool inclusive)
+		{
+			// Matched by DisplayName, not field name; the first match wins, and no match falls
+			// through to the base term range.
+			var facets = Fields.FirstOrDefault(c => c.DisplayName == field);
+			if (facets != null)
+			{
+				if (facets.Type == SearchFieldTypes.Integer)
+				{
+					// int.Parse throws on non-integer bounds, including the "*" of open-ended
+					// ranges.
+					var intValue = int.Parse(part1);
+					var intValue2 = int.Parse(part2);
+					var rangeNumeric = NumericRangeQuery.NewIntRange(field, intValue, intValue2, inclusive, inclusive);
+					return rangeNumeric;
+				}
+				if (facets.Type == SearchFieldTypes.DateTime)
+				{
+					// Bounds parse with the current culture, so the same text can give different
+					// ticks on differently configured machines.
+					var dateValue = System.DateTime.Parse(part1);
+					var dateValue2 = System.DateTime.Parse(part2);
+					// Ticks must match the long values indexed for this field, or the range finds
+					// nothing.
+					var rangeNumeric = NumericRangeQuery.NewLongRange(field, dateValue.Ticks, dateValue2.Ticks, inclusive, inclusive);
+					return rangeNumeric;
+				}
+			}
+			return base.GetRangeQuery(field, part1, part2, inclusive);
+		}
+	}
+}

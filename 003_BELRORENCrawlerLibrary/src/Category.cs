@@ -1,0 +1,8 @@
+namespace BELROREN.Crawler.Library
+{
+	public enum Category
+	{
+		Expert,
+		Unknown
+	}
+}

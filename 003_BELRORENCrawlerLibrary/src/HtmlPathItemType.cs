@@ -1,0 +1,14 @@
+namespace BELROREN.Crawler.Library
+{
+	public enum HtmlPathItemType
+	{
+		Root,
+		Relative,
+		Node,
+		Attribute,
+		SplittedAttribute,
+		Position,
+		Text,
+		Unkown
+	}
+}

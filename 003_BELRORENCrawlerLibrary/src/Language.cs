@@ -1,0 +1,10 @@
+namespace BELROREN.Crawler.Library
+{
+	public enum Language
+	{
+		Norwegian,
+		English,
+		German,
+		Unknown
+	}
+}

@@ -1,0 +1,9 @@
+namespace BELROREN.Crawler.Library
+{
+    /// <summary>
+    /// Has no members yet.
+    /// </summary>
+    public class SourcePropertyType
+    {
+    }
+}
