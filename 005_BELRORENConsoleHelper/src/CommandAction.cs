@@ -80,8 +80,9 @@ namespace BELROREN.Console.Helper
                 // Uses the parent command's name, so the action must have been added through a
                 // command.
                 ConsoleHelper.WriteLine(ConsoleColor.Red, "Are you sure about executing funtion {0} y/n", Parent.Name);
-                // Only a lowercase 'y' proceeds; any other key aborts.
-                if (System.Console.ReadKey().KeyChar != 'y')
+                // Only a lowercase 'y' proceeds; any other key aborts. Piped input answers with a line.
+                var answer = System.Console.IsInputRedirected ? (System.Console.ReadLine() ?? "").FirstOrDefault() : System.Console.ReadKey().KeyChar;
+                if (answer != 'y')
                 {
                     ConsoleHelper.WriteLine(ConsoleColor.Red, "Execution aborted by user: {0}", Parent.Name);
                     return CommanActionResultType.Aborted;

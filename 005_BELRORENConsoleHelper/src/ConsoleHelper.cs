@@ -266,6 +266,12 @@ namespace BELROREN.Console.Helper {
             _titleUpdateTimer.Elapsed += UpdateTitle;
             _titleUpdateTimer.Start();
 			try{
+	            // Piped input has no keys to read: each line is a command, and the end of input ends the loop.
+	            if (Console.IsInputRedirected) {
+	                string line;
+	                while (!_quit && (line = Console.ReadLine()) != null) ProcessCommand(line);
+	                return;
+	            }
 	            while (!_quit) {
 	                ConsoleKeyInfo keyInput = Console.ReadKey(true);
 	                switch (keyInput.Key) {
@@ -754,9 +760,16 @@ namespace BELROREN.Console.Helper {
         /// row. Once output has pushed the cursor past the first screen, the prompt follows the
         /// cursor.
         /// </summary>
-        static int Top { get { return Math.Max(Console.WindowHeight, Console.CursorTop); } }
+        static int Top { get { return Math.Min(Console.BufferHeight - 1, Math.Max(Console.WindowHeight, Console.CursorTop)); } }
+
+        /// <summary>
+        /// The window width, at least 1: a console without a size (redirected output) reports 0.
+        /// </summary>
+        static int Width { get { return Math.Max(1, Console.WindowWidth); } }
         
         private void WriteCommandToConsole() {
+            // Without a console to draw on there is no prompt row to redraw.
+            if (Console.IsOutputRedirected || Console.BufferWidth == 0) return;
             if (this._commandText.Length == 0)
                 Console.CursorVisible = false;
             else
@@ -836,7 +849,7 @@ namespace BELROREN.Console.Helper {
                 // the string at 10, because 70 is below its length and nothing is added. With 75
                 // characters, PadRight(5) adds nothing either. The padding only takes effect when
                 // the target width exceeds the current length.
-                str = str.PadRight(Console.WindowWidth - str.Length % Console.WindowWidth);
+                str = str.PadRight(Width - str.Length % Width);
                 if (Console.CursorLeft != 0)
                     Console.WriteLine("\r\n"+str);
                 else
@@ -863,7 +876,7 @@ namespace BELROREN.Console.Helper {
                 else
                     str = string.Format(format);
 
-                str = str.PadRight(Console.WindowWidth - str.Length % Console.WindowWidth);
+                str = str.PadRight(Width - str.Length % Width);
                 Console.WriteLine(str);
 
                 Console.BackgroundColor = bgc;
@@ -885,7 +898,7 @@ namespace BELROREN.Console.Helper {
                 // Stays one column short of the window width so that writing on the bottom row
                 // does not wrap the cursor and scroll the buffer. Example: width 80 and a 0-length
                 // value pad to 79 spaces.
-                value = value.PadRight(Console.WindowWidth - value.Length % Console.WindowWidth-1);
+                value = value.PadRight(Width - value.Length % Width-1);
                 Console.Write(value);
                 Console.SetCursorPosition(cursorLeft, cursorTop);
                 Console.BackgroundColor = bgc;

@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Installs what is missing, builds the solution and runs every test under Mono.
+# Ends with the line "N passed, N failed".
+set -e
+cd "$(dirname "$0")/.."
+bash scripts/install.sh
+dotnet build BELROREN.slnx -c Release --no-restore -v q -nologo
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+set +e
+mono "$runner" tests/bin/Release/net48/BELROREN.Tests.dll -noshadow -parallel none -xml tests/results.xml "$@"
+rc=$?
+set -e
+python3 - tests/results.xml <<'PY'
+import sys, xml.etree.ElementTree as ET
+a = ET.parse(sys.argv[1]).getroot().find('assembly')
+t, f, e = int(a.get('total')), int(a.get('failed')), int(a.get('errors'))
+s = int(a.get('skipped'))
+print(f"{t - f - s} passed, {f + e} failed")
+PY
+exit $rc
