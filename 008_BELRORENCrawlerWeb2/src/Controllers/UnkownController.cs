@@ -40,7 +40,7 @@ namespace BELROREN.CrawlerWeb2.Controllers
             {
                 using (var client =
                     new CrawlerSystemContractClient(
-                        new System.ServiceModel.WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"),
+                        new WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"),
                         new System.ServiceModel.EndpointAddress(
                             ConfigHelper.GetServiceApiUrl())))
                 {
@@ -147,7 +147,7 @@ namespace BELROREN.CrawlerWeb2.Controllers
 
             using (var client =
                 new CrawlerSystemContractClient(
-                    new System.ServiceModel.WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"),
+                    new WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"),
                     new System.ServiceModel.EndpointAddress(
                         ConfigHelper.GetServiceApiUrl())))
             {

@@ -1,5 +1,4 @@
 using System.Configuration;
-using System.Data.EntityClient;
 using System.Web;
 
 namespace BELROREN.CrawlerWeb2.Helpers

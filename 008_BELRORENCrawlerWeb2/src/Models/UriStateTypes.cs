@@ -3,8 +3,7 @@ namespace BELROREN.CrawlerWeb2.Models
     using BELROREN.CrawlerWeb2.CrawlerSystemApi;
 
     /// <summary>
-    /// Mirrors UriStates by numeric value so casts between the two enums keep meaning; Queued,
-    /// Finished and Failed have no member here.
+    /// Mirrors UriStates by numeric value so casts between the two enums keep meaning.
     /// </summary>
     public enum UriStateTypes
     {
@@ -14,5 +13,8 @@ namespace BELROREN.CrawlerWeb2.Models
         Invalid = (int)UriStates.Invalid,
         Entity = (int)UriStates.Entity,
         Forward = (int)UriStates.Forward,
+        Queued = (int)UriStates.Queued,
+        Finished = (int)UriStates.Finished,
+        Failed = (int)UriStates.Failed,
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Entity;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using BELROREN.CrawlerWeb2.Models;
 using BELROREN.CrawlerWeb2.Helpers;
+using BELROREN.CrawlerWeb2.Properties;
 
 namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
 { 
@@ -35,7 +37,7 @@ namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
 
         public ActionResult Create()
         {
-            var serviceApi = new ServiceApis() { Uri = "http://10.0.4.155:47004/CrawlerSystem" };
+            var serviceApi = new ServiceApis() { Uri = Settings.Default.DefaultServiceApiUri };
             return View(serviceApi);
         } 
 
