@@ -57,7 +57,7 @@ namespace BELROREN.CrawlerWeb2
             chart.Series.Add(series);
             chart.SaveImage(ms);
             //response expect a image, binary type
-            context.Response.BinaryWrite(ms.GetBuffer());
+            context.Response.BinaryWrite(ms.ToArray());
         }
 
         private static IEnumerable<StatisticsModel> ParseQueryStringData(HttpContext context)

@@ -187,6 +187,9 @@ namespace BELROREN.CrawlerWeb2.Controllers
                     new WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"),
                     new EndpointAddress(ConfigHelper.GetServiceApiUrl())))
                 {
+                    var host = GetSingleHostFromSearch(id).Object;
+                    UpdateModel(host, collection);
+                    client.UpdateHost(UserHelper.GetWebServiceUser, host);
                 }
                 return RedirectToAction(CookieName);
             }
@@ -218,6 +221,7 @@ namespace BELROREN.CrawlerWeb2.Controllers
                     new WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"),
                     new EndpointAddress(ConfigHelper.GetServiceApiUrl())))
                 {
+                    client.DeleteHost(UserHelper.GetWebServiceUser, id);
                 }
                 return RedirectToAction(CookieName);
             }

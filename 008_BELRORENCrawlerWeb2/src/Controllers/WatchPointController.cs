@@ -35,17 +35,17 @@ namespace BELROREN.CrawlerWeb2.Controllers
         /// </summary>
         private const string CookieName = "Search";
         /// <summary>
-        /// The optional id appends a "field:id" filter, e.g. id 7 gives " HostId:7"; the leading
-        /// space is trimmed only for display.
+        /// The optional id appends a "filterField:id" filter, e.g. id 7 gives " HostId:7"; the leading
+        /// space is trimmed only for display. The query key "field" is the sort field.
         /// </summary>
-        public ActionResult Search(int? id, string field = "HostId")
+        public ActionResult Search(int? id, string filterField = "HostId")
         {
             var cookieHelper = new CookieHelper<WatchPointBaseSearchModel>(CookieName);
             var baseSearchSettings = cookieHelper.LoadCookie(_defaultBaseSearch);
             // The appended filter is not saved back to the cookie, so it applies to this request
             // alone.
             if (id != null)
-                baseSearchSettings.SearchTerm += string.Format(" {0}:{1}", field, id); 
+                baseSearchSettings.SearchTerm += string.Format(" {0}:{1}", filterField, id); 
 
             // A non-numeric PageId makes int.Parse throw, and this action has no catch.
             if (Request["PageId"] != null)
@@ -151,9 +151,9 @@ namespace BELROREN.CrawlerWeb2.Controllers
                 using (var client = new CrawlerSystemContractClient(new WSHttpBinding("WSHttpBinding_ICrawlerSystemContract"), 
                     new EndpointAddress(ConfigHelper.GetServiceApiUrl())))
                 {
-                    // The entry is fetched and sent back unchanged; the posted form values are not
-                    // applied to it.
+                    // The entry is fetched and the posted form values are applied to it.
                     var watchPoint = client.GetWatchPoint(UserHelper.GetWebServiceUser, id);
+                    UpdateModel(watchPoint, collection);
                     client.UpdateWatchPoint(UserHelper.GetWebServiceUser, watchPoint);
                     // Returns to a search filtered by the entry's host, via the id/HostId filter
                     // of GET Search.

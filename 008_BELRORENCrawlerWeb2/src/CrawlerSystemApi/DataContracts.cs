@@ -122,7 +122,14 @@ namespace BELROREN.CrawlerWeb2.CrawlerSystemApi
         [DataMember] public int PollCount { get; set; }
         [DataMember] public bool PostImageSnapShot { get; set; }
         [DataMember] public TimeSpan SchedulePollEvery { get; set; }
-        [DataMember] public string SchedulePollEveryStr { get; set; }
+        /// <summary>
+        /// SchedulePollEvery as text, read after it on the other side (as the crawler's own type has it).
+        /// </summary>
+        [DataMember] public string SchedulePollEveryStr
+        {
+            get { return SchedulePollEvery.ToString(); }
+            set { SchedulePollEvery = string.IsNullOrEmpty(value) ? TimeSpan.Zero : TimeSpan.Parse(value); }
+        }
         [DataMember] public SystemWatchPointState State { get; set; }
         [DataMember] public string StatusCode { get; set; }
         [DataMember] public SystemWatchPointType Type { get; set; }

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="FilePreview.ashx.cs" Class="BELROREN.CrawlerWeb2.FilePreview" %>
