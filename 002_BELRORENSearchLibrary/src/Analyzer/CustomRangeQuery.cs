@@ -1,7 +1,7 @@
 using System.Linq;
 using BELROREN.Search.Library.Core;
 using Lucene.Net.Analysis;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
 using Lucene.Net.Util;
 
@@ -16,17 +16,17 @@ namespace BELROREN.Search.Library.Analyzer
 		public SearchField[] Fields { get; set; }
 
 		public CustomRangeQuery(string[] fieldNames, Lucene.Net.Analysis.Analyzer analyzer, params SearchField[] fields)
-			: base(fieldNames, analyzer)
+			: base(LuceneVersion.LUCENE_48, fieldNames, analyzer)
 		{
 			Fields = fields;
 		}
 
-		public CustomRangeQuery(Version matchVersion, string[] fieldNames, Lucene.Net.Analysis.Analyzer analyzer, params SearchField[] fields) : base(matchVersion, fieldNames, analyzer)
+		public CustomRangeQuery(LuceneVersion matchVersion, string[] fieldNames, Lucene.Net.Analysis.Analyzer analyzer, params SearchField[] fields) : base(matchVersion, fieldNames, analyzer)
 		{
 			Fields = fields;
 		}
 
-		protected override Query GetRangeQuery(string field, string part1, string part2, bool inclusive)
+		protected override Query GetRangeQuery(string field, string part1, string part2, bool startInclusive, bool endInclusive)
 		{
 			// Matched by DisplayName, not field name; the first match wins, and no match falls
 			// through to the base term range.
@@ -39,7 +39,7 @@ namespace BELROREN.Search.Library.Analyzer
 					// ranges.
 					var intValue = int.Parse(part1);
 					var intValue2 = int.Parse(part2);
-					var rangeNumeric = NumericRangeQuery.NewIntRange(field, intValue, intValue2, inclusive, inclusive);
+					var rangeNumeric = NumericRangeQuery.NewInt32Range(field, intValue, intValue2, startInclusive, endInclusive);
 					return rangeNumeric;
 				}
 				if (facets.Type == SearchFieldTypes.DateTime)
@@ -50,11 +50,11 @@ namespace BELROREN.Search.Library.Analyzer
 					var dateValue2 = System.DateTime.Parse(part2);
 					// Ticks must match the long values indexed for this field, or the range finds
 					// nothing.
-					var rangeNumeric = NumericRangeQuery.NewLongRange(field, dateValue.Ticks, dateValue2.Ticks, inclusive, inclusive);
+					var rangeNumeric = NumericRangeQuery.NewInt64Range(field, dateValue.Ticks, dateValue2.Ticks, startInclusive, endInclusive);
 					return rangeNumeric;
 				}
 			}
-			return base.GetRangeQuery(field, part1, part2, inclusive);
+			return base.GetRangeQuery(field, part1, part2, startInclusive, endInclusive);
 		}
 	}
 }

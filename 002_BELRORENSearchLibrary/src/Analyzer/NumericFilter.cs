@@ -1,4 +1,5 @@
 using Lucene.Net.Analysis;
+using Lucene.Net.Analysis.TokenAttributes;
 using Lucene.Net.Util;
 
 namespace BELROREN.Search.Library.Analyzer
@@ -6,20 +7,21 @@ namespace BELROREN.Search.Library.Analyzer
 	/// <summary>
 	/// Analyzer that passes only numeric tokens, prefix-coded to match terms of numeric fields.
 	/// </summary>
-	public class NumericalFieldAnalyzer : Lucene.Net.Analysis.Standard.StandardAnalyzer
+	public class NumericalFieldAnalyzer : Lucene.Net.Analysis.Analyzer
 	{
 		private readonly SearchFieldTypes _fieldType;
+		private readonly LuceneVersion _version;
 		
-		public NumericalFieldAnalyzer(Version version, SearchFieldTypes fieldType)
-			: base(version)
+		public NumericalFieldAnalyzer(LuceneVersion version, SearchFieldTypes fieldType)
         {
         	_fieldType = fieldType;
+        	_version = version;
         }
 
-    	public override TokenStream TokenStream(string fieldName, System.IO.TextReader reader)
+    	protected override TokenStreamComponents CreateComponents(string fieldName, System.IO.TextReader reader)
     	{
-    	    var result = base.TokenStream(fieldName, reader);
-			return new NumericalFilter(result, _fieldType);
+    	    var result = new Lucene.Net.Analysis.Standard.StandardTokenizer(_version, reader);
+			return new TokenStreamComponents(result, new NumericalFilter(result, _fieldType));
     	}
 	}
 
@@ -27,52 +29,55 @@ namespace BELROREN.Search.Library.Analyzer
 	{
 		private readonly SearchFieldTypes _fieldType;
 		private readonly TokenStream _input;
+		private readonly ICharTermAttribute _term;
 		public NumericalFilter(TokenStream input, SearchFieldTypes fieldType)
 			: base(input)
 		{
 			_fieldType = fieldType;
 			_input = input;
+			_term = AddAttribute<ICharTermAttribute>();
 		}
 
 		/// <summary>
-		/// Skips tokens that do not parse; returns null at end of input and for any other field
+		/// Skips tokens that do not parse; returns false at end of input and for any other field
 		/// type, ending the stream.
 		/// </summary>
-		public override Token Next()
+		public sealed override bool IncrementToken()
 		{
 			while (true)
 			{
-				var token = _input.Next();
-				if (token == null)
-					return null;
+				if (!_input.IncrementToken())
+					return false;
 				switch (_fieldType)
 				{
 					case SearchFieldTypes.DateTime:
 						long dateValue;
 						// Date tokens must already be tick counts; date text such as "2010-01-01"
 						// is split or fails to parse and is dropped.
-						if (long.TryParse(token.Term(), out dateValue))
+						if (long.TryParse(_term.ToString(), out dateValue))
 						{
 							// Prefix coding at full precision only, so the token matches the exact
 							// value term.
-							var dateToken = new Token(NumericUtils.LongToPrefixCoded(dateValue), token.StartOffset(), token.EndOffset(), token.Type());
-							dateToken.SetPayload(token.GetPayload());
-							return dateToken;
+							var dateToken = new BytesRef();
+							NumericUtils.Int64ToPrefixCoded(dateValue, 0, dateToken);
+							_term.SetEmpty().Append(dateToken.Utf8ToString());
+							return true;
 						}
 	
 						break;
 					case SearchFieldTypes.Integer:
 						int intValue;
-						if (int.TryParse(token.Term(), out intValue))
+						if (int.TryParse(_term.ToString(), out intValue))
 						{
-							var intToken = new Token(NumericUtils.IntToPrefixCoded(intValue), token.StartOffset(), token.EndOffset(), token.Type());
-							intToken.SetPayload(token.GetPayload());
-							return intToken;
+							var intToken = new BytesRef();
+							NumericUtils.Int32ToPrefixCoded(intValue, 0, intToken);
+							_term.SetEmpty().Append(intToken.Utf8ToString());
+							return true;
 						}
 
 						break;
 					default:
-						return null;
+						return false;
 				}
 			}
 		}

@@ -12,6 +12,12 @@ namespace BELROREN.Search.Library.Analyzer
         /// </summary>
         String,
         DateTime,
-        Integer
+        Integer,
+        // Other names for the members above; a value is sent by its first name.
+        Text = String,
+        Datetime = DateTime,
+        Numeric = Integer,
+        Int = Integer,
+        Int64 = Integer
     }
 }

@@ -48,18 +48,19 @@ namespace BELROREN.Search.Library.Core
             // Turns the field names into a set for quick checks on each term. Duplicate names
             // collapse into one. An empty list leaves the dictionary cleared and empty.
             HashSet<string> fields = new HashSet<string>(dictionaryFields);
-            using (IndexReader reader = _indexWriter.GetReader())
+            using (IndexReader reader = DirectoryReader.Open(_indexWriter, true))
             {
                 // Goes through every term of every field in the main index. Each distinct field
                 // and text pair becomes one WordField.
-                TermEnum terms = reader.Terms();
-                while (terms.Next())
+                var indexFields = MultiFields.GetFields(reader);
+                foreach (string key in indexFields ?? Enumerable.Empty<string>())
                 {
-                    string key = terms.Term().Field();
                     if (!fields.Contains(key))
                         continue;
+                    TermsEnum terms = indexFields.GetTerms(key).GetIterator(null);
                     // add terms to the word dictionary
-                    _dictionarySearchEngine.Add(new WordField() { Field = terms.Term().Field(), Word = terms.Term().Text() });
+                    while (terms.Next() != null)
+                        _dictionarySearchEngine.Add(new WordField() { Field = key, Word = terms.Term.Utf8ToString() });
                 }
             }
         }

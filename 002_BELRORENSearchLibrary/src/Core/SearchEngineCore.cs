@@ -6,7 +6,8 @@ using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
 using Lucene.Net.Store;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
+using Lucene.Net.Analysis.Miscellaneous;
 using Lucene.Net.Search;
 using Lucene.Net.Util;
 using System.Reflection;
@@ -16,6 +17,7 @@ using BELROREN.Search.Library.Search;
 using BELROREN.Search.Library.Analyzer;
 using BELROREN.Search.Library.Core;
 using System.ServiceModel;
+using Sort = Lucene.Net.Search.Sort;
 
 namespace BELROREN.Search.Library.Core
 {
@@ -90,18 +92,18 @@ namespace BELROREN.Search.Library.Core
             {
                 // A String identifier is also written once as NOT_ANALYZED in AddFieldToDocument,
                 // so the exact raw value works as a term.
-                _indexWriter.DeleteDocuments(new Term(_uniqueIdentifier.DisplayName, doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                _indexWriter.DeleteDocuments(new Term(_uniqueIdentifier.DisplayName, doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()));
             }
             else
             {
-                string val;
+                BytesRef val = new BytesRef();
 
                 if (_uniqueIdentifier.Type == SearchFieldTypes.Integer)
                 {
                     // Integer identifiers are indexed as NumericField values, so the delete term
                     // must use the same prefix-coded form that NumericField writes at full
                     // precision. A plain decimal string would match nothing.
-                    val = NumericUtils.IntToPrefixCoded(int.Parse(doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                    NumericUtils.Int32ToPrefixCoded(int.Parse(doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), 0, val);
                     _indexWriter.DeleteDocuments(new Term(_uniqueIdentifier.DisplayName, val));
                 }
 
@@ -109,7 +111,7 @@ namespace BELROREN.Search.Library.Core
                 {
                     // DateTime identifiers are stored as Ticks in a long NumericField. The stored
                     // string is parsed back to a long and prefix-coded to form a matching term.
-                    val = NumericUtils.LongToPrefixCoded(long.Parse(doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                    NumericUtils.Int64ToPrefixCoded(long.Parse(doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), 0, val);
                     _indexWriter.DeleteDocuments(new Term(_uniqueIdentifier.DisplayName, val));
                 }
             }
@@ -127,21 +129,21 @@ namespace BELROREN.Search.Library.Core
 
             if (_uniqueIdentifier.Type == SearchFieldTypes.String)
             {
-                _indexWriter.UpdateDocument(new Term(_uniqueIdentifier.DisplayName, doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()), doc, _defaultAnalyzer);
+                _indexWriter.UpdateDocument(new Term(_uniqueIdentifier.DisplayName, doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), doc, _defaultAnalyzer);
             }
             else
             {
-                string val;
+                BytesRef val = new BytesRef();
 
                 if (_uniqueIdentifier.Type == SearchFieldTypes.Integer)
                 {
-                    val = NumericUtils.IntToPrefixCoded(int.Parse(doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                    NumericUtils.Int32ToPrefixCoded(int.Parse(doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), 0, val);
                     _indexWriter.UpdateDocument(new Term(_uniqueIdentifier.DisplayName, val), doc, _defaultAnalyzer);
                 }
 
                 if (_uniqueIdentifier.Type == SearchFieldTypes.DateTime)
                 {
-                    val = NumericUtils.LongToPrefixCoded(long.Parse(doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                    NumericUtils.Int64ToPrefixCoded(long.Parse(doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), 0, val);
                     _indexWriter.UpdateDocument(new Term(_uniqueIdentifier.DisplayName, val), doc, _defaultAnalyzer);
                 }
             }
@@ -163,37 +165,37 @@ namespace BELROREN.Search.Library.Core
 
             if (_uniqueIdentifier.Type == SearchFieldTypes.String)
             {
-                term = new Term(_uniqueIdentifier.DisplayName, doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue());
+                term = new Term(_uniqueIdentifier.DisplayName, doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue());
             }
             else
             {
-                string val;
+                BytesRef val = new BytesRef();
 
                 if (_uniqueIdentifier.Type == SearchFieldTypes.Integer)
                 {
-                    val = NumericUtils.IntToPrefixCoded(int.Parse(doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                    NumericUtils.Int32ToPrefixCoded(int.Parse(doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), 0, val);
                     term = new Term(_uniqueIdentifier.DisplayName, val);
                 }
                 else if (_uniqueIdentifier.Type == SearchFieldTypes.DateTime)
                 {
-                    val = NumericUtils.LongToPrefixCoded(long.Parse(doc.GetFieldable(_uniqueIdentifier.DisplayName).StringValue()));
+                    NumericUtils.Int64ToPrefixCoded(long.Parse(doc.GetField(_uniqueIdentifier.DisplayName).GetStringValue()), 0, val);
                     term = new Term(_uniqueIdentifier.DisplayName, val);
                 }
             }
 
             // The reader comes from the writer, so it sees changes that have not been committed
             // yet.
-            using (IndexReader reader = _indexWriter.GetReader())
+            using (IndexReader reader = DirectoryReader.Open(_indexWriter, true))
             {
-                TermDocs termDocs = reader.TermDocs(term);
+                DocsEnum termDocs = MultiFields.GetTermDocsEnum(reader, MultiFields.GetLiveDocs(reader), term.Field, term.Bytes);
                 // No document with that identifier gives default(T), which is null because T is a
                 // class.
-                if (!termDocs.Next())
+                if (termDocs == null || termDocs.NextDoc() == DocIdSetIterator.NO_MORE_DOCS)
                     return default(T);
 
                 // Only the first match is used. If duplicate identifiers exist, the others are
                 // ignored.
-                Document document = reader.Document(termDocs.Doc());
+                Document document = reader.Document(termDocs.DocID);
                 var v = DocumentToTypeObject(document);
                 return v;
             }
@@ -215,7 +217,7 @@ namespace BELROREN.Search.Library.Core
             if (request.PageSize < 1)
                 return response;
 
-            using (var indexReader = _indexWriter.GetReader())
+            using (var indexReader = DirectoryReader.Open(_indexWriter, true))
             {
                 var indexSearcher = new IndexSearcher(indexReader);
 
@@ -246,10 +248,10 @@ namespace BELROREN.Search.Library.Core
                 if (request.OverrideDefaultSearchFields.Any(c => c == null || Fields.All(d => d.DisplayName != c)))
                     throw new Exception("On or more of the default fields where either null or not exists");
 
-                var queryParser = new CustomRangeQuery(Lucene.Net.Util.Version.LUCENE_29, request.OverrideDefaultSearchFields.ToArray(), _defaultAnalyzer, this.Fields);
+                var queryParser = new CustomRangeQuery(LuceneVersion.LUCENE_48, request.OverrideDefaultSearchFields.ToArray(), _defaultAnalyzer, this.Fields);
                 // With OR as the default operator, bare terms widen the result set instead of
                 // narrowing it.
-                queryParser.SetDefaultOperator(QueryParser.Operator.OR);
+                queryParser.DefaultOperator = Operator.OR;
 
                 Query query;
                 // An empty query matches every document, so paging and facets apply to the whole
@@ -264,7 +266,7 @@ namespace BELROREN.Search.Library.Core
                 bool? orderReverse = null;
                 if (request.SortOrder != null)
                 {
-                    int? sortType = null;
+                    SortFieldType? sortType = null;
                     SearchField sortOrderField;
                     // An unknown or null sort field leaves sortOrderField null. This is fatal only
                     // for SortTypes.Field.
@@ -273,18 +275,18 @@ namespace BELROREN.Search.Library.Core
                         switch (sortOrderField.Type)
                         {
                             case SearchFieldTypes.String:
-                                sortType = SortField.STRING;
+                                sortType = SortFieldType.STRING;
                                 break;
                             case SearchFieldTypes.Integer:
-                                sortType = SortField.INT;
+                                sortType = SortFieldType.INT32;
                                 break;
                             case SearchFieldTypes.DateTime:
                                 // DateTime values are indexed as tick counts in a long
                                 // NumericField, so they sort as LONG.
-                                sortType = SortField.LONG;
+                                sortType = SortFieldType.INT64;
                                 break;
                             default:
-                                sortType = SortField.STRING;
+                                sortType = SortFieldType.STRING;
                                 break;
                         }
                     }
@@ -310,7 +312,7 @@ namespace BELROREN.Search.Library.Core
                             // FIELD_DOC and FIELD_SCORE are fixed ascending sort fields, so a
                             // reversed order needs a new SortField.
                             if (orderReverse.Value)
-                                sortField = new SortField(null, SortField.DOC, orderReverse.Value);
+                                sortField = new SortField(null, SortFieldType.DOC, orderReverse.Value);
                             else
                                 sortField = SortField.FIELD_DOC;
                             break;
@@ -325,7 +327,7 @@ namespace BELROREN.Search.Library.Core
                             break;
                         case SortTypes.Score:
                             if (orderReverse.Value)
-                                sortField = new SortField(null, SortField.SCORE, orderReverse.Value);
+                                sortField = new SortField(null, SortFieldType.SCORE, orderReverse.Value);
                             else
                                 sortField = SortField.FIELD_SCORE;
                             break;
@@ -342,7 +344,7 @@ namespace BELROREN.Search.Library.Core
                 // PageNumber is zero based and capped at ceil(MaxDoc / PageSize), so a page far
                 // past the end becomes an empty page and pageStart cannot overflow. Example: 45
                 // documents with PageSize 10 gives a cap of 5.
-                var maxPageCount = Math.Ceiling((double)_indexWriter.MaxDoc() / request.PageSize);
+                var maxPageCount = Math.Ceiling((double)_indexWriter.MaxDoc / request.PageSize);
                 request.PageNumber = (int)Math.Min(request.PageNumber, maxPageCount);
 
                 // only search up to end of our current page
@@ -351,7 +353,7 @@ namespace BELROREN.Search.Library.Core
                 // page, clamped to at least 1 because TopFieldCollector rejects zero. Example:
                 // PageSize 10, PageNumber 2 gives pageStart 20 and numHits 30 when the index holds
                 // 30 or more documents.
-                int numHits = (int)Math.Max(1L, Math.Min(pageStart + request.PageSize, (long)indexReader.MaxDoc()));
+                int numHits = (int)Math.Max(1L, Math.Min(pageStart + request.PageSize, (long)indexReader.MaxDoc));
                 // start is capped at numHits so that TopDocs(start, PageSize) returns an empty set
                 // instead of reading past the collected hits.
                 int start = (int)Math.Min(pageStart, (long)numHits);
@@ -360,7 +362,7 @@ namespace BELROREN.Search.Library.Core
                 var collector = TopFieldCollector.Create(sort, numHits, true, true, true, true);
                 
                 indexSearcher.Search(query, null, collector);
-                var hits = collector.TopDocs(start, request.PageSize);
+                var hits = collector.GetTopDocs(start, request.PageSize);
                 int counter = start;
 
                 foreach (var scoreDoc in hits.ScoreDocs)
@@ -369,7 +371,7 @@ namespace BELROREN.Search.Library.Core
                     {
                         Score = scoreDoc.Score,
                         Index = counter++,
-                        TypeOf = indexSearcher.Doc(scoreDoc.Doc).GetFieldable(_typeOf.DisplayName).StringValue()
+                        TypeOf = indexSearcher.Doc(scoreDoc.Doc).GetField(_typeOf.DisplayName).GetStringValue()
                     };
                     if (!request.ExcludeObject)
                         searchMatch.Object = DocumentToTypeObject(indexSearcher.Doc(scoreDoc.Doc));
@@ -377,14 +379,14 @@ namespace BELROREN.Search.Library.Core
                     // Identifier is filled only if some field is marked UniqueIdentifier.
                     if (_uniqueIdentifier != null)
                     {
-                        searchMatch.Identifier = indexSearcher.Doc(scoreDoc.Doc).GetFieldable(_uniqueIdentifier.DisplayName).StringValue();
+                        searchMatch.Identifier = indexSearcher.Doc(scoreDoc.Doc).GetField(_uniqueIdentifier.DisplayName).GetStringValue();
                     }
 
                     if (searchMatch != null)
                         response.Matches.Add(searchMatch);
                 }
 
-                response.HitTotal = collector.GetTotalHits();
+                response.HitTotal = collector.TotalHits;
 
                 // The requested FacetGroup objects are reused and their Facets lists are replaced.
                 // Every group gets an empty list even when no counting happens below.
@@ -399,7 +401,7 @@ namespace BELROREN.Search.Library.Core
                     }
                 }
 
-                if (request.FacetGroups != null && request.FacetGroups.Count > 0 && indexReader.NumDocs() > 0)
+                if (request.FacetGroups != null && request.FacetGroups.Count > 0 && indexReader.NumDocs > 0)
                 {
                     foreach (var group in response.Facets)
                     {
@@ -422,7 +424,7 @@ namespace BELROREN.Search.Library.Core
 
                 // NumDocs leaves out deleted documents, unlike the MaxDoc figure used above for
                 // paging.
-                response.IndexTotal = indexReader.NumDocs();
+                response.IndexTotal = indexReader.NumDocs;
                 response.QueryTime = DateTime.Now - response.Created;
                 return response;
             }
@@ -449,7 +451,7 @@ namespace BELROREN.Search.Library.Core
             _fieldAnalyzers.Add(field, analyzer);
 
             if (_defaultAnalyzer != null)
-                _defaultAnalyzer.AddAnalyzer(field, analyzer);
+                _fieldAnalyzers[field] = analyzer;
         }
         
         /// <summary>
@@ -465,13 +467,13 @@ namespace BELROREN.Search.Library.Core
             _directory = Lucene.Net.Store.FSDirectory.Open(new DirectoryInfo(StoragePath));
 
             if (DefaultAnalyzer == null)
-                DefaultAnalyzer = new StandardAnalyzer(Lucene.Net.Util.Version.LUCENE_29);
+                DefaultAnalyzer = new StandardAnalyzer(LuceneVersion.LUCENE_48);
 
             _defaultAnalyzer = new PerFieldAnalyzerWrapper(DefaultAnalyzer, _fieldAnalyzers);
 
             // Opening the writer takes the index write lock, so only one engine per StoragePath
             // can be initialized at a time.
-            _indexWriter = new IndexWriter(_directory, _defaultAnalyzer, IndexWriter.MaxFieldLength.UNLIMITED);
+            _indexWriter = new IndexWriter(_directory, new IndexWriterConfig(LuceneVersion.LUCENE_48, _defaultAnalyzer));
 
             if (!Fields.Any())
                 throw new Exception("Object does not contain any valid properties...");
@@ -490,7 +492,7 @@ namespace BELROREN.Search.Library.Core
                 if (_fieldAnalyzers.ContainsKey(field.DisplayName))
                     continue;
 
-                _defaultAnalyzer.AddAnalyzer(field.DisplayName, new NumericalFieldAnalyzer(Lucene.Net.Util.Version.LUCENE_29, field.Type));
+                _fieldAnalyzers[field.DisplayName] = new NumericalFieldAnalyzer(LuceneVersion.LUCENE_48, field.Type);
             }
 
             // If no property is marked DefaultField, the first collected field is used. This is
@@ -507,11 +509,11 @@ namespace BELROREN.Search.Library.Core
         public void Uninitialize()
         {
             // The field is cleared before closing, so a second Uninitialize call does nothing.
-            // Close(true) waits for merges to finish.
+            // Dispose(true) waits for merges to finish.
             IndexWriter iw = _indexWriter;
             _indexWriter = null;
             if (iw != null)
-                iw.Close(true);
+                iw.Dispose(true);
         }
 
         protected T DocumentToTypeObject(Document document)
@@ -522,12 +524,12 @@ namespace BELROREN.Search.Library.Core
             {
                 // StoreAsBinary must match the setting that was in effect when the document was
                 // written. Otherwise GetBinaryValue or StringValue returns null.
-                obj = Serializer.FromBytes<T>(document.GetField("serialization").GetBinaryValue());
+                obj = Serializer.FromBytes<T>(document.GetField("serialization").GetBinaryValue().Bytes);
                 return obj;
             }
             else
             {
-                obj = Serializer.FromXml<T>(document.GetField("serialization").StringValue());
+                obj = Serializer.FromXml<T>(document.GetField("serialization").GetStringValue());
                 return obj;
             }
         }
@@ -572,7 +574,7 @@ namespace BELROREN.Search.Library.Core
             if (StoreAsBinary)
             {
                 using (var stream = Serializer.ToStream(obj))
-                    doc.Add(new Field("serialization", stream.ToArray(), Field.Store.YES));
+                    doc.Add(new StoredField("serialization", stream.ToArray()));
             }
             else
             {
@@ -668,7 +670,7 @@ namespace BELROREN.Search.Library.Core
                 }
                 else
                 {
-                    doc.Add(new NumericField(field.DisplayName, field.Storable ? Field.Store.YES : Field.Store.NO, field.Indexable).SetIntValue(Convert.ToInt32(objValue)));
+                    doc.Add(new Int32Field(field.DisplayName, Convert.ToInt32(objValue), new FieldType(field.Storable ? Int32Field.TYPE_STORED : Int32Field.TYPE_NOT_STORED) { IsIndexed = field.Indexable }));
                 }
             }
             else if (field.Type == SearchFieldTypes.DateTime)
@@ -681,7 +683,7 @@ namespace BELROREN.Search.Library.Core
                 {
                     // Dates are indexed as DateTime.Ticks, so ranges and sorting follow tick
                     // order.
-                    doc.Add(new NumericField(field.DisplayName, field.Storable ? Field.Store.YES : Field.Store.NO, field.Indexable).SetLongValue(Convert.ToDateTime(objValue).Ticks));
+                    doc.Add(new Int64Field(field.DisplayName, Convert.ToDateTime(objValue).Ticks, new FieldType(field.Storable ? Int64Field.TYPE_STORED : Int64Field.TYPE_NOT_STORED) { IsIndexed = field.Indexable }));
                 }
             }
             else
@@ -849,7 +851,7 @@ namespace BELROREN.Search.Library.Core
 
         public void DeleteByQuery(string queryString)
         {
-            var queryParser = new CustomRangeQuery(Lucene.Net.Util.Version.LUCENE_29, DefaultField.ToArray(), _defaultAnalyzer, this.Fields);
+            var queryParser = new CustomRangeQuery(LuceneVersion.LUCENE_48, DefaultField.ToArray(), _defaultAnalyzer, this.Fields);
             Query query = queryParser.Parse(queryString);
             _indexWriter.DeleteDocuments(query);
             Merge();

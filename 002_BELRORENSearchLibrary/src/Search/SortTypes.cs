@@ -8,6 +8,8 @@ namespace BELROREN.Search.Library.Search
     {
         Document,
         Score,
-        Field
+        Field,
+        // Another name for Field; a date field sorts by its own type.
+        Date = Field
     }
 }
