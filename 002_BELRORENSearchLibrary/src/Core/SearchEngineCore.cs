@@ -446,12 +446,9 @@ namespace BELROREN.Search.Library.Core
 
         public void AddAnalyzer(string field, Lucene.Net.Analysis.Analyzer analyzer)
         {
-            // Analyzers added after Initialize reach the live wrapper directly. Those added before
-            // are passed in when the wrapper is built. A duplicate field name throws.
+            // The wrapper built in Initialize holds this dictionary, so analyzers added before or
+            // after Initialize both reach it. A duplicate field name throws.
             _fieldAnalyzers.Add(field, analyzer);
-
-            if (_defaultAnalyzer != null)
-                _fieldAnalyzers[field] = analyzer;
         }
         
         /// <summary>
