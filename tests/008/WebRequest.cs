@@ -8,7 +8,7 @@ using System.Web.Routing;
 
 namespace BELROREN.Tests
 {
-    // One request to the web (008) without a server: HttpContext.Current for the path and query, signed in as the
+    // One request to the web (008) in WebHost's application domain, without a server: HttpContext.Current for the path and query, signed in as the
     // given user, and the response body kept.
     public class WebRequest : HttpWorkerRequest
     {
@@ -33,7 +33,9 @@ namespace BELROREN.Tests
         public static T Controller<T>(string path, string query = "", string userName = null) where T : Controller, new()
         {
             var controller = new T();
-            controller.ControllerContext = new ControllerContext(new HttpContextWrapper(Begin(path, query, userName)), new RouteData(), controller);
+            var request = new RequestContext(new HttpContextWrapper(Begin(path, query, userName)), new RouteData());
+            controller.ControllerContext = new ControllerContext(request, controller);
+            controller.Url = new UrlHelper(request);
             return controller;
         }
 
@@ -44,6 +46,10 @@ namespace BELROREN.Tests
         }
 
         public override string GetUriPath() { return path; }
+        public override string GetFilePath() { return path; }
+        public override string GetAppPath() { return HttpRuntime.AppDomainAppVirtualPath; }
+        public override string GetAppPathTranslated() { return HttpRuntime.AppDomainAppPath; }
+        public override string MapPath(string virtualPath) { return Path.Combine(HttpRuntime.AppDomainAppPath, virtualPath.TrimStart('/')); }
         public override string GetQueryString() { return query; }
         public override string GetRawUrl() { return path + "?" + query; }
         public override string GetHttpVerbName() { return "GET"; }

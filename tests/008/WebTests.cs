@@ -12,15 +12,18 @@ namespace BELROREN.Tests
         [Fact]
         public void ChartHandlerDrawsAPngOfTheGivenSize()
         {
-            var context = WebRequest.Begin("/welreRiaChart.ashx", "data=01.01.2024,1,2,0,0,3%3b02.01.2024,0,1,0,0,5&width=300&height=120");
-            new WelreRiaChart().ProcessRequest(context);
-
-            Assert.Equal("image/png", context.Response.ContentType);
-            using (var image = Image.FromStream(new MemoryStream(WebRequest.Sent(context))))
+            WebHost.Run(() =>
             {
-                Assert.Equal(ImageFormat.Png, image.RawFormat);
-                Assert.Equal(new Size(300, 120), image.Size);
-            }
+                var context = WebRequest.Begin("/welreRiaChart.ashx", "data=01.01.2024,1,2,0,0,3%3b02.01.2024,0,1,0,0,5&width=300&height=120");
+                new WelreRiaChart().ProcessRequest(context);
+
+                Assert.Equal("image/png", context.Response.ContentType);
+                using (var image = Image.FromStream(new MemoryStream(WebRequest.Sent(context))))
+                {
+                    Assert.Equal(ImageFormat.Png, image.RawFormat);
+                    Assert.Equal(new Size(300, 120), image.Size);
+                }
+            });
         }
     }
 }
