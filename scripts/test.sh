@@ -5,6 +5,7 @@ set -e
 cd "$(dirname "$0")/.."
 bash scripts/install.sh
 dotnet build BELROREN.slnx -c Release --no-restore -v q -nologo
+bash scripts/db.sh reset
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
 mono "$runner" tests/bin/Release/net48/BELROREN.Tests.dll -noshadow -parallel none -xml tests/results.xml "$@"
