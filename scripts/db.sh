@@ -20,14 +20,12 @@ install_pg() {
   [ -x "$BIN/postgres" ] && return
   apt-get update -q
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q postgresql-15
-  # Debian's own cluster would take port 5432; this script runs its own.
-  if command -v pg_ctlcluster >/dev/null && pg_lsclusters -h 2>/dev/null | grep -q '^15 main .* online'; then
-    pg_ctlcluster 15 main stop
-  fi
 }
 
 start_pg() {
   install_pg
+  # Debian's own cluster (started by the package) would hold port 5432; this script runs its own server.
+  if pg_lsclusters -h 2>/dev/null | grep -q '^15 main 5432 online'; then pg_ctlcluster 15 main stop; fi
   if [ ! -f "$PGDATA/PG_VERSION" ]; then
     mkdir -p "$PGDATA"
     [ "$(id -u)" = 0 ] && chown postgres:postgres "$PGDATA" && chmod 700 "$PGDATA"

@@ -5,6 +5,7 @@
 //     <provider invariantName="System.Data.SqlClient" type="SqlServerStandIn.StandInProviderServices, SqlServerStandIn" />
 //   </providers></entityFramework>
 // and its EF connection strings keep provider=System.Data.SqlClient and a SQL Server provider connection string.
+using System.Data;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
@@ -12,6 +13,7 @@ using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.DependencyResolution;
 using System.Data.Entity.SqlServer;
 using System.Data.SqlClient;
+using Npgsql;
 
 namespace SqlServerStandIn
 {
@@ -49,7 +51,17 @@ namespace SqlServerStandIn
 
         protected override bool DbDatabaseExists(DbConnection connection, int? commandTimeout, System.Lazy<System.Data.Entity.Core.Metadata.Edm.StoreItemCollection> storeItemCollection)
         {
-            return true;
+            if (connection.State == ConnectionState.Open) return true;
+            try
+            {
+                connection.Open();
+                connection.Close();
+                return true;
+            }
+            catch (PostgresException e) when (e.SqlState == "3D000")
+            {
+                return false;
+            }
         }
     }
 }

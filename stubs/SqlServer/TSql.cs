@@ -13,8 +13,8 @@
 // Rewrites: [x] -> "x"; N'..' -> '..'; dbo. dropped; SELECT TOP (n) -> LIMIT n at the end of that SELECT's own
 // parenthesis level; OUTER APPLY -> LEFT JOIN LATERAL (..) ON TRUE, CROSS APPLY -> CROSS JOIN LATERAL;
 // CAST(.. AS bit/datetime/uniqueidentifier/nvarchar(max)..) -> PostgreSQL types; INSERT t -> INSERT INTO t;
-// INSERT .. VALUES (..) SELECT [Id] FROM .. WHERE @@ROWCOUNT > 0 AND [Id] = scope_identity() -> INSERT .. RETURNING "id";
-// DELETE t -> DELETE FROM t; EXEC proc a, b -> SELECT * FROM proc(a, b); ISNULL -> COALESCE; GETDATE() and
+// INSERT .. VALUES (..) SELECT [Id] FROM .. WHERE @@ROWCOUNT > 0 AND [Id] = scope_identity()
+//   -> INSERT .. VALUES (..) RETURNING "id" AS "Id"; DELETE t -> DELETE FROM t; EXEC proc a, b -> SELECT * FROM proc(a, b); ISNULL -> COALESCE; GETDATE() and
 // SYSDATETIME() -> LOCALTIMESTAMP. A bit column is boolean; comparing it with 0/1 uses the operators of
 // stubs/SqlServer/sql/000_sqlserver.sql.
 using System;
