@@ -9,7 +9,6 @@ using System.Web;
 using BELROREN.Crawler.Library.Core;
 using BELROREN.Crawler.Library.ID3;
 using System.Xml;
-using BELROREN.Crawler.Library.Text;
 using HtmlAgilityPack;
 
 namespace BELROREN.Crawler.Library

@@ -9,8 +9,8 @@ namespace BELROREN.Crawler.Library
     [DataContract]
     public enum ContentFilterType : int
     {
-        Allow,
-        Exclude,
-        Detect
+        [EnumMember] Allow,
+        [EnumMember] Exclude,
+        [EnumMember] Detect
     }
 }

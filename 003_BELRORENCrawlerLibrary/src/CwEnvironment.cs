@@ -101,6 +101,10 @@ namespace BELROREN.Crawler.Library
             // Performance counters name duplicate processes "name", "name#1", "name#2"; each
             // instance's ID Process value is compared with our Id to find ours. If none matches,
             // the plain name is used.
+            // Mono names its instances "<pid>/<name>" and reads the counters of instance "<pid>";
+            // its ID Process reads 0 for every instance, so the search below would never end.
+            if (Type.GetType("Mono.Runtime") != null)
+                return process.Id.ToString();
             int count = 1;
             //Default to process name itself
             string result = process.ProcessName;
@@ -140,7 +144,7 @@ namespace BELROREN.Crawler.Library
         private CwEnvironment()
         {
             //Load configuration
-            var configurationFile = Path.GetFileNameWithoutExtension(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + ".environment.xml";
+            var configurationFile = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location) + ".environment.xml";
             _configuration = EnvironmentConfiguration.CreateOrOpen(configurationFile);
 
             //Setup logger
@@ -290,7 +294,7 @@ namespace BELROREN.Crawler.Library
                         Version = Assembly.GetEntryAssembly().GetName().Version.ToString(),
                         Created = DateTime.Now,
                         Modified = DateTime.Now,
-                        Name = Path.GetFileNameWithoutExtension(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName),
+                        Name = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location),
                     };
                     entities.cw_Application.AddObject(application);
                     entities.SaveChanges();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BELROREN.Search.Library.PathProcessor;
 using System.Xml.Serialization;
 
 namespace BELROREN.Crawler.Library {

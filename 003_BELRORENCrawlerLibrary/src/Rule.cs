@@ -57,10 +57,10 @@ namespace BELROREN.Crawler.Library
         {
             _rules = new List<Rule>();
         }
-        public Rule(HtmlPath xPath, string xValue, string type, Rule identity) : base(xValue, type)
+        public Rule(HtmlPath XPath, string Value = null, string Type = null, Rule Rule = null) : base(Value, Type)
         {
-            this.Identity = identity;
-            this.XPath = xPath;
+            this.Identity = Rule;
+            this.XPath = XPath;
             _rules = new List<Rule>();
             _attributes = new SerializableXmlDictionary<string, RuleElement>();
         }

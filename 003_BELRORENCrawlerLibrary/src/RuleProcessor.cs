@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HtmlAgilityPack;
 using BELROREN.Process.Library;
-using BELROREN.Search.Library.PathProcessor;
 using BELROREN.Crawler.Library.Core;
 using BELROREN.Console.Helper;
 using System.Xml.Serialization;

@@ -1,4 +1,3 @@
-using BELROREN.Search.Library.PathProcessor;
 
 namespace BELROREN.Crawler.Library {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BELROREN.Crawler.Library.Core;
 using BELROREN.Search.Library.Core;
 using BELROREN.Search.Library.Analyzer;
-using BELROREN.Search.Library.Storage;
 using System.Reflection;
 
 namespace BELROREN.Crawler.Library.Contracts

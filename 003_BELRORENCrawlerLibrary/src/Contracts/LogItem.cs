@@ -1,5 +1,4 @@
 using System;
-using BELROREN.Crawler.Library.Logging;
 using BELROREN.Search.Library.Core;
 using BELROREN.Search.Library.Analyzer;
 

@@ -1,12 +1,11 @@
 using BELROREN.Crawler.Library.Core;
 using System;
 using System.Collections.Generic;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using BELROREN.Crawler.Library.Core;
 using BELROREN.Search.Library.Core;
-using BELROREN.Search.Library.Contracts;
 
 namespace BELROREN.Crawler.Library.Core
 {

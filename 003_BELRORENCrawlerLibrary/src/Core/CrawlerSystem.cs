@@ -55,19 +55,19 @@ namespace BELROREN.Crawler.Library.Core
             HostAnalyzer = new HostAnalyzer();
 
             _entitySearchEngine = new SearchEngineCore<BlogEntity>();
-            _entitySearchEngine.StoragePath = "Storage\\BlogentitySearchEngine";
+            _entitySearchEngine.StoragePath = "Storage/BlogentitySearchEngine";
 
             _hostSearchEngine = new SearchEngineCore<SystemHostDescription>();
-            _hostSearchEngine.StoragePath = "Storage\\HostSearchEngine";
+            _hostSearchEngine.StoragePath = "Storage/HostSearchEngine";
             // Host names are indexed with SimpleAnalyzer, which splits on non-letters and
             // lowercases. A search for one label of a host name can therefore match.
-            _hostSearchEngine.AddAnalyzer("Name", new Lucene.Net.Analysis.SimpleAnalyzer());
+            _hostSearchEngine.AddAnalyzer("Name", new Lucene.Net.Analysis.Core.SimpleAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48));
 
             _watchpointSearchEngine = new SearchEngineCore<WatchPointDescription>();
-            _watchpointSearchEngine.StoragePath = "Storage\\WatchpointSearchEngine";
+            _watchpointSearchEngine.StoragePath = "Storage/WatchpointSearchEngine";
 
             _uriState = new SearchEngineCore<BELROREN.Crawler.Library.Contracts.UriState>();
-            _uriState.StoragePath = "Storage\\UriStateSearchEngine";
+            _uriState.StoragePath = "Storage/UriStateSearchEngine";
         }
 
         #endregion
@@ -2312,6 +2312,98 @@ namespace BELROREN.Crawler.Library.Core
             return result;
         }
 
+        /// <summary>
+        /// Copies the editable fields (state, user agent, owner) onto the stored description.
+        /// Returns null for an unknown id.
+        /// </summary>
+        public SystemHostDescription UpdateHost(UserInfo userInfo, SystemHostDescription hostDescription)
+        {
+            var host = _hostStorage.GetHost(hostDescription.Id);
+            if (host == null)
+                return null;
+
+            var result = host.Description;
+            result.State = hostDescription.State;
+            result.OverrideUserAgent = hostDescription.OverrideUserAgent;
+            result.Owner = hostDescription.Owner;
+
+            if (result.Changed)
+            {
+                _hostSearchEngine.Update(result);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Removes the host and its watch points from the indexes and the host from storage.
+        /// </summary>
+        public bool DeleteHost(UserInfo userInfo, int hostId)
+        {
+            _hostSearchEngine.Delete(new SystemHostDescription { Id = hostId });
+            var host = _hostStorage.GetHost(hostId);
+            if (host == null)
+                return false;
+
+            foreach (var watchpoint in host.WatchPoints.ToArray())
+                _watchpointSearchEngine.Delete(watchpoint.Description);
+
+            return _hostStorage.RemoveHost(hostId);
+        }
+
+        /// <summary>
+        /// Clears the last error and makes the watch point due now. With reCreateRules its rules
+        /// are dropped and the host is analyzed again, as for a new watch point; otherwise it is
+        /// Ready.
+        /// </summary>
+        public void ResetWatchPointById(int id, bool reCreateRules)
+        {
+            var watchpoint = _hostStorage.GetSystemWatchPoint(id);
+            if (watchpoint == null)
+                return;
+
+            watchpoint.Description.LastExecutionMessage = null;
+            watchpoint.Description.LastExceptionType = null;
+            watchpoint.Description.NextPoll = DateTime.Now;
+
+            if (reCreateRules)
+            {
+                watchpoint.Rules = new Rule[0];
+                watchpoint.CommentRules = new Rule[0];
+                watchpoint.Description.State = SystemWatchPointState.New;
+
+                var lockTaken = false;
+                try
+                {
+                    Monitor.Enter(_watchPointToJobsMapping, ref lockTaken);
+
+                    var analyzeHost = Host.Create(watchpoint.Description.HostUri);
+                    var jobId = HostAnalyzer.AnalyzeHost(analyzeHost, new[] { watchpoint.Description.Uri }, null);
+
+                    if (jobId != -1)
+                        _watchPointToJobsMapping[jobId] = watchpoint;
+                }
+                finally
+                {
+                    if (lockTaken) Monitor.Exit(_watchPointToJobsMapping);
+                }
+            }
+            else
+                watchpoint.Description.State = SystemWatchPointState.Ready;
+
+            _watchpointSearchEngine.Update(watchpoint.Description);
+        }
+
+        /// <summary>
+        /// Indexes the stored entity again.
+        /// </summary>
+        public void ResetEntityById(int id)
+        {
+            var entity = _entityStorage.GetEntity(id);
+            if (entity != null)
+                _entitySearchEngine.Update(entity);
+        }
+
         public StorageInfo GetDocumentStorage(int documentId)
         {
             return _documentStorage.GetStorageInfo(documentId);
@@ -2340,7 +2432,7 @@ namespace BELROREN.Crawler.Library.Core
              {
                  if (FtpPublisher.ProcessDocument(entityId,
                      Path.Combine(_entityStorage.RootStorage, "documents"),
-                   Path.Combine(_hostStorage.RootStorage, "Watchpoints"),
+                   Path.Combine(_hostStorage.RootStorage, "watchpoints"),
                      _documentStorage.RootStorage,
                      memoryStream, _documentStorage.FolderSize))
                  {

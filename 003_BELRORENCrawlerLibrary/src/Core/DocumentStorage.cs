@@ -22,7 +22,7 @@ namespace BELROREN.Crawler.Library.Core
         {
             // The AppSettings key "DocumentStorage" overrides the default relative path, which
             // resolves against the current working directory.
-            this.RootStorage = ConfigurationManager.AppSettings["DocumentStorage"] != null ?ConfigurationManager.AppSettings["DocumentStorage"] : @"Storage\Documents";
+            this.RootStorage = ConfigurationManager.AppSettings["DocumentStorage"] != null ?ConfigurationManager.AppSettings["DocumentStorage"] : "Storage/Documents";
             _lockObject = new object();
             this.FolderSize = 30000;
 
@@ -123,8 +123,8 @@ namespace BELROREN.Crawler.Library.Core
         public string DocumentPath(int documentId)
         {
             // Documents are grouped FolderSize to a group folder, so with 30000 per folder, id
-            // 65000 maps to RootStorage\2\65000 and id 29999 to RootStorage\0\29999.
-            var path = Path.Combine(this.RootStorage, string.Format(@"{0}\{1}", (int)Math.Floor(((double)documentId) / this.FolderSize), documentId));
+            // 65000 maps to RootStorage/2/65000 and id 29999 to RootStorage/0/29999.
+            var path = Path.Combine(this.RootStorage, string.Format(@"{0}/{1}", (int)Math.Floor(((double)documentId) / this.FolderSize), documentId));
             return path;
         }
 

@@ -11,9 +11,9 @@ namespace BELROREN.Crawler.Library.Core
     {
         public EntityStorage()
         {
-            // Falls back to the relative path Storage\Entities when the EntityStorage app setting
+            // Falls back to the relative path Storage/Entities when the EntityStorage app setting
             // is missing.
-            RootStorage = ConfigurationManager.AppSettings["EntityStorage"] ?? @"Storage\Entities";
+            RootStorage = ConfigurationManager.AppSettings["EntityStorage"] ?? @"Storage/Entities";
             _lockObject = new object();
             FolderSize = 30000;
 
@@ -74,17 +74,17 @@ namespace BELROREN.Crawler.Library.Core
 
         public string WatchPointPath(int watchPointId)
         {
-            string folder = Path.Combine(RootStorage, string.Format(@"watchpoints\{0}", watchPointId));
+            string folder = Path.Combine(RootStorage, string.Format(@"watchpoints/{0}", watchPointId));
             return folder;
         }
 
         /// <summary>
         /// Entities are grouped in buckets of FolderSize ids. For example, with 30000, id 65000
-        /// goes to documents\2.
+        /// goes to documents/2.
         /// </summary>
         public string DocumentPath(int entityId)
         {
-            string folder = Path.Combine(RootStorage, string.Format(@"documents\{0}",
+            string folder = Path.Combine(RootStorage, string.Format(@"documents/{0}",
                 (int)Math.Floor((double)entityId / (double)FolderSize)));
             return folder;
         }

@@ -27,7 +27,7 @@ namespace BELROREN.Crawler.Library.Core
         public static bool ProcessDocument(int documentId, string documentStoragePath, string watchpointStoragePath, string fileDescriptionPath, Stream stream, int dirSize = 30000)
         {
             var xslTransformer = new XslTransform();
-            xslTransformer.Load("Transforms\\CWToMarc.xslt");
+            xslTransformer.Load("Transforms/CWToMarc.xslt");
 
             // Posts are bucketed into folders of dirSize ids, e.g. id 61234 with 30000 goes to
             // "2/61234.xml".
@@ -56,9 +56,7 @@ namespace BELROREN.Crawler.Library.Core
                 var documentId_f = Int32.Parse(node.InnerText);
 
                 var fileDescriptionX = new XmlDocument();
-                // The bucket comes from the requested documentId while the leaf folder uses the id
-                // read from the file. The two only agree when both ids fall in the same bucket.
-                fileDescriptionX.Load(Path.Combine(fileDescriptionPath, String.Format("{0}/{1}/data.xml", (int)Math.Floor((double)documentId / (double)dirSize), documentId_f)));
+                fileDescriptionX.Load(Path.Combine(fileDescriptionPath, String.Format("{0}/{1}/data.xml", (int)Math.Floor((double)documentId_f / (double)dirSize), documentId_f)));
 
                 documentX.DocumentElement.AppendChild(documentX.ImportNode(fileDescriptionX.DocumentElement, true));
             }
@@ -86,7 +84,7 @@ namespace BELROREN.Crawler.Library.Core
                 lastDocumentId = Data.LastDocumentId;
 
                 var xslTransformer = new XslTransform();
-                xslTransformer.Load("Transforms\\CWToMarc.xslt");
+                xslTransformer.Load("Transforms/CWToMarc.xslt");
 
                 // e.g. LastDocumentId 29999 makes the scan start in bucket 1. The bucket size is
                 // fixed at 30000 here, unlike ProcessDocument.

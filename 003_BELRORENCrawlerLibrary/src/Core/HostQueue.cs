@@ -73,9 +73,9 @@ namespace BELROREN.Crawler.Library.Core
                     if (current.Value.Priority != uri.Priority)
                         current = this._priorityQueues.AddBefore(current, new PriorityUriChainContainer(uri.Priority));
 
-                // Emptiness is checked before adding, so AloneInTheQueue means the container was
+                // Emptiness is checked before adding, so NewPriority means the container was
                 // empty at this moment.
-                var result = current.Value.First == null ? EnqueueResult.AloneInTheQueue : EnqueueResult.NotAlone;
+                var result = current.Value.First == null ? EnqueueResult.NewPriority : EnqueueResult.ExistingPriority;
                 current.Value.Enqueue(uri);
 
                 return (result);

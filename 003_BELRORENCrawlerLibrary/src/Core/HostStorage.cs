@@ -12,9 +12,9 @@ namespace BELROREN.Crawler.Library.Core {
         public HostStorage() {
             _lockObject = new Object();
             _hostLookup = new Dictionary<string, SystemHost>();
-            // Falls back to Storage\Sources under the working directory when SourceStorage is not
+            // Falls back to Storage/Sources under the working directory when SourceStorage is not
             // set.
-            RootStorage = ConfigurationManager.AppSettings[ "SourceStorage" ] != null ? ConfigurationManager.AppSettings[ "SourceStorage" ] : "Storage\\Sources";
+            RootStorage = ConfigurationManager.AppSettings[ "SourceStorage" ] != null ? ConfigurationManager.AppSettings[ "SourceStorage" ] : "Storage/Sources";
             _every = new TimeSpan( 0, 5, 0 );
             _nextSave = DateTime.Now + _every;
             // Load runs last because it needs RootStorage to be set already.
@@ -43,7 +43,7 @@ namespace BELROREN.Crawler.Library.Core {
             lock ( this ) {
                 if ( !Directory.Exists( RootStorage ) )
                     Directory.CreateDirectory( RootStorage );
-                var srcStorageHosts = Path.Combine( RootStorage, "Hosts" );
+                var srcStorageHosts = Path.Combine( RootStorage, "hosts" );
                 if ( Directory.Exists( srcStorageHosts ) ) {
                     var hostLookup = new Dictionary<string, SystemHost>();
                     foreach ( var dir in Directory.GetDirectories( srcStorageHosts ) )
@@ -152,6 +152,27 @@ namespace BELROREN.Crawler.Library.Core {
         public WatchPointDescription GetWatchPoint( int watchpointId ) {
             var point = _hostLookup.SelectMany( c => c.Value.WatchPoints.Where( d => d.Description.Id == watchpointId ).Select( e => e.Description ) ).FirstOrDefault();
             return point;
+        }
+        public SystemHost GetHost( int hostId ) {
+            return _hostLookup.Values.Where( c => c.Description.Id == hostId ).FirstOrDefault();
+        }
+        public SystemHostWatchPoint GetSystemWatchPoint( int watchpointId ) {
+            return _hostLookup.Values.SelectMany( c => c.WatchPoints ).Where( c => c.Description.Id == watchpointId ).FirstOrDefault();
+        }
+        /// <summary>
+        /// Removes the host and its folder, so it is not loaded again; its watch points go with it.
+        /// </summary>
+        public bool RemoveHost( int hostId ) {
+            lock ( this ) {
+                var entry = _hostLookup.Where( c => c.Value.Description.Id == hostId ).FirstOrDefault();
+                if ( entry.Value == null )
+                    return false;
+                _hostLookup.Remove( entry.Key );
+                var dirPath = Path.Combine( RootStorage, "hosts", hostId.ToString() );
+                if ( Directory.Exists( dirPath ) )
+                    Directory.Delete( dirPath, true );
+                return true;
+            }
         }
         public bool DeleteWatchPoint( int watchpointId ) {
             // This locks on _hostLookup, while NextId, Load and ProcessData lock on this, so these

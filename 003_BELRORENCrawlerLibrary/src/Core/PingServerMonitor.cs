@@ -6,7 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using BELROREN.Console.Helper;
 using BELROREN.Crawler.Library.Contracts;
-using BELROREN.Crawler.Library.Core.Description;
 using BELROREN.Crawler.Library.Wrappers;
 using BELROREN.WCF.Communication;
 

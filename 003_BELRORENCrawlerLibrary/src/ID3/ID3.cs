@@ -326,7 +326,7 @@ namespace BELROREN.Crawler.Library.ID3
 				// A node whose Positive is null is a leaf. The label comes from the row that owns
 				// the chosen element, not from a vote over Values.
 				if (current.Positive == null)
-					return current._dataElement.Owner.Valid ? DecisionMatch.Positive : DecisionMatch.Negative;
+					return current._dataElement.Owner.Valid ? DecisionMatch.Valid : DecisionMatch.Invalid;
 				bool found = false;
 				foreach (DataElement d in dataSet)
 				{
@@ -357,7 +357,7 @@ namespace BELROREN.Crawler.Library.ID3
 			while (current != null)
 			{
 				if (current.Positive == null)
-					return current._dataElement.Owner.Valid ? DecisionMatch.Positive : DecisionMatch.Negative;
+					return current._dataElement.Owner.Valid ? DecisionMatch.Valid : DecisionMatch.Invalid;
 				if (0 <= current._dataElement.Column + relativeIndex &&
 					current._dataElement.Column + relativeIndex < dataSet.Length)
 				{

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
@@ -54,7 +54,7 @@ namespace BELROREN.Crawler.Library.Models
         /// <summary>
         /// Initialize a new EnvironmentEntities object.
         /// </summary>
-        public EnvironmentEntities(System.Data.EntityClient.EntityConnection connection) : 
+        public EnvironmentEntities(System.Data.Entity.Core.EntityClient.EntityConnection connection) : 
                 base(connection, "EnvironmentEntities")
         {
             this.ContextOptions.LazyLoadingEnabled = true;

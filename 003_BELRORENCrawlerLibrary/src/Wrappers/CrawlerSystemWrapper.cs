@@ -11,7 +11,7 @@ using BELROREN.Console.Helper;
 using System.Diagnostics;
 using BELROREN.Search.Library.Search;
 using BELROREN.Crawler.Library.Models;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace BELROREN.Crawler.Library.Wrappers
 {
@@ -504,7 +504,7 @@ namespace BELROREN.Crawler.Library.Wrappers
                                             item.ApplicationId = CwEnvironment.Instance.Configuration.ApplicationId;
                                             item.ModifiedDate = DateTime.Now;
                                             context.SaveChanges();
-                                            CwEnvironment.Instance.Logger.AddEvent("Updated serviceapi application id", LogMessageType.Information, null, this);
+                                            CwEnvironment.Instance.Logger.AddEvent("Updated serviceapi application id", LogMessageType.Info, null, this);
                                         }
                                     }
                                     else
@@ -514,12 +514,12 @@ namespace BELROREN.Crawler.Library.Wrappers
                                         item = new ServiceApis { ApplicationId = CwEnvironment.Instance.Configuration.ApplicationId.Value, CreatedDate = DateTime.Now, ModifiedDate = DateTime.Now, Name = Path.GetFileNameWithoutExtension(CwEnvironment.Instance.Configuration.Path), Uri = uri };
                                         context.ServiceApis.AddObject(item);
                                         context.SaveChanges();
-                                        CwEnvironment.Instance.Logger.AddEvent("Created a serviceapi record in database", LogMessageType.Information, null, this);
+                                        CwEnvironment.Instance.Logger.AddEvent("Created a serviceapi record in database", LogMessageType.Info, null, this);
                                     }
                                 }
                                 catch (Exception exc)
                                 {
-                                    CwEnvironment.Instance.Logger.AddEvent(exc, "Faild to register in database", LogMessageType.Critical, null, this);
+                                    CwEnvironment.Instance.Logger.AddEvent(exc, "Faild to register in database", LogMessageType.Fail, null, this);
                                 }
                             }
                         }
