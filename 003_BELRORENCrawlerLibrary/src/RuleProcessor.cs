@@ -186,8 +186,8 @@ namespace BELROREN.Crawler.Library {
                     bool set = false;
 
                     if (!string.IsNullOrEmpty(rule.XValue)) {
-                        // SelectNodes returns null when nothing matches, which throws in the loop
-                        // below and is caught and logged, skipping this node.
+                        // SelectNodes returns an empty collection when nothing matches, so this
+                        // node adds no entity.
                         var valueNodes = (nodeInfo.Node as HtmlNode).SelectNodes(rule.XValue);
                         
                         foreach (var htmlNode in valueNodes) {

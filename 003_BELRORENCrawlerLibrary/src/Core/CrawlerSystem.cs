@@ -276,6 +276,15 @@ namespace BELROREN.Crawler.Library.Core
             {
                 CwEnvironment.Instance.Logger.AddEvent(exc, null, LogMessageType.Err, null, this);
             }
+
+            try
+            {
+                _uriState.Uninitialize();
+            }
+            catch (Exception exc)
+            {
+                CwEnvironment.Instance.Logger.AddEvent(exc, null, LogMessageType.Err, null, this);
+            }
         }
         /// <summary>
         /// Called repeatedly by the host loop. It lets each pool start or recycle its threads and
@@ -758,13 +767,14 @@ namespace BELROREN.Crawler.Library.Core
                                         }
 
                                         // When no known prefix is found, the page before the '#'
-                                        // is processed as a post. The first Post entity from it
-                                        // becomes the parent. If Process finds nothing new, the
-                                        // comment is stored without a parent.
+                                        // (the whole link if it has none) is processed as a post.
+                                        // The first Post entity from it becomes the parent. If
+                                        // Process finds nothing new, the comment is stored without
+                                        // a parent.
                                         if (parentUri == null)
                                         {
                                             BlogEntity[] blogResults;
-                                            var result = Process(new Uri(rssItem.Link.Substring(0, index)), processSystemHostWatchPoint, out blogResults);
+                                            var result = Process(new Uri(index < 0 ? rssItem.Link : rssItem.Link.Substring(0, index)), processSystemHostWatchPoint, out blogResults);
 
                                             if (blogResults != null && blogResults.Any())
                                             {
@@ -1385,7 +1395,7 @@ namespace BELROREN.Crawler.Library.Core
                 else if (htmlBaseNode.Attributes["class"] != null && htmlBaseNode.Attributes["class"].Value.Contains("tag"))
                 {
                     if (parent.SubElements.All(c =>
-                        c.Value != htmlBaseNode.Attributes["rel"].Value))
+                        c.Value != htmlBaseNode.Attributes["rel"]?.Value))
                     {
                         if (parent.SubElements.All(c =>
                         c.Value != htmlBaseNode.InnerText.Trim()))

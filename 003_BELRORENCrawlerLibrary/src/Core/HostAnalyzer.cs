@@ -117,7 +117,10 @@ namespace BELROREN.Crawler.Library.Core
 
                 // Added to the processed list before leaving the queue, so the job is always in at
                 // least one of the two lists.
-                _jobsProcessed.AddLast(job);
+                lock (_jobsProcessed)
+                {
+                    _jobsProcessed.AddLast(job);
+                }
 
                 lock (_jobQueue)
                 {

@@ -523,9 +523,8 @@ namespace BELROREN.Crawler.Library.Core
             lock (_unknown)
                 if (!_unknown.ContainsKey(uri.ToString()))
                 {
-                    // No change flag is raised, so the new unknown reaches unknowns.log only
-                    // alongside some other change that sets UnknownsChanged.
                     _unknown.Add(uri.ToString(), 0);
+                    UnknownsChanged = true;
                     return true;
                 }
             return false;
@@ -537,6 +536,7 @@ namespace BELROREN.Crawler.Library.Core
                 if (!_unknown.ContainsKey(uri.ToString()))
                 {
                     _unknown.Add(uri.ToString(), 0);
+                    UnknownsChanged = true;
                     return true;
                 }
             return false;

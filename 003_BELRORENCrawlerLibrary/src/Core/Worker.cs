@@ -200,8 +200,8 @@ namespace BELROREN.Crawler.Library.Core
 			webDocument.Stream.Position = 0;
 			htmlDocument.Load(webDocument.Stream, System.Text.Encoding.UTF8);
 
-			// SelectNodes returns null, not an empty list, when nothing matches, hence the check
-			// below.
+			// SelectNodes returns an empty list when nothing matches; the check below is only a
+			// guard.
 			var linkNodeCollection = htmlDocument.DocumentNode.SelectNodes("//@href");
 
 			if (linkNodeCollection != null)
