@@ -36,8 +36,8 @@ namespace BELROREN.CrawlerSystem.ConsoleApp
 			StoppedEvent += OnStopped;
 			TerminatedEvent += OnTerminatedEvent;
 
-			// Created with an empty Uri array, so no starting addresses are supplied here.
-			_crawlerSystemWrapper = new CrawlerSystemWrapper(new Crawler.Library.Core.CrawlerSystem(),new Uri[]{});
+			// The service is hosted at the process address.
+			_crawlerSystemWrapper = new CrawlerSystemWrapper(new Crawler.Library.Core.CrawlerSystem(),Address.Address.Uri);
 		}
 		#endregion
 

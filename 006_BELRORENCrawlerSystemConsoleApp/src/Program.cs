@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BELROREN.Console.Helper;
+using BELROREN.Crawler.Library;
 using BELROREN.Crawler.Library.Core;
 using BELROREN.Crawler.Library.Wrappers;
 
@@ -15,6 +16,21 @@ namespace BELROREN.CrawlerSystem.ConsoleApp
 		#endregion
 
 		#region Private functions
+
+		static void Main(string[] args)
+		{
+			AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+			CwEnvironment.Instance.Logger.AddLogger(new CwConsoleLogger());
+			CwEnvironment.Instance.Logger.AddLogger(new CwDatabaseLogger());
+			CwEnvironment.Instance.StartAutoRegistration();
+
+			_crawlerSystemProcess = new CrawlerSystemProcess(SystemConfig.ReadString("CrawlerSystemAddress", "http://127.0.0.1:47004/CrawlerSystem"));
+			ConsoleHelper.Instance.ConsoleQuit += Instance_ConsoleQuit;
+			ConsoleHelper.Instance.RegisterAction(new Action(HostAnalyzerStatus), "hostanalyzer", "Prints the host analyzer's job queue");
+			ConsoleHelper.Instance.RegisterAction(new Action(Status), "status", "Prints the crawler system status");
+			_crawlerSystemProcess.Start();
+			ConsoleHelper.Instance.ProcessUserInput();
+		}
 
 		private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
 		{
@@ -45,6 +61,9 @@ namespace BELROREN.CrawlerSystem.ConsoleApp
 
 		private static void Status()
 		{
+			var status = _crawlerSystemProcess.SystemWrapper.CrawlerSystem.GetStatus();
+			ConsoleHelper.WriteLine(ConsoleColor.Yellow, "{0} {1}\r\n{2}", status.Created, status.Name,
+				string.Join("\r\n", status.StatusItems.Select(c => c.Name + ": " + c.Value)));
 		}
 
 		#endregion

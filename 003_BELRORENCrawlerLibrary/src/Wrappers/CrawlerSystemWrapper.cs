@@ -37,6 +37,9 @@ namespace BELROREN.Crawler.Library.Wrappers
 			// The host is built around this existing instance rather than a type, so the contract
 			// methods below run on this object.
 			_serviceHost = new ServiceHost(this, baseAddresses);
+			// Each base address gets this contract's endpoint, with the binding its scheme calls for.
+			foreach (var address in baseAddresses)
+				_serviceHost.AddServiceEndpoint(typeof(ICrawlerSystemContract), new RemoteEndpoint(address.ToString()).Binding, "");
 
             // On first run the source is registered under the "BF" log and the process exits with
             // -1, so the service only continues on a later start once the source exists.
