@@ -55,19 +55,19 @@ namespace BELROREN.Crawler.Library.Core
             HostAnalyzer = new HostAnalyzer();
 
             _entitySearchEngine = new SearchEngineCore<BlogEntity>();
-            _entitySearchEngine.StoragePath = "Storage\\BlogentitySearchEngine";
+            _entitySearchEngine.StoragePath = "Storage/BlogentitySearchEngine";
 
             _hostSearchEngine = new SearchEngineCore<SystemHostDescription>();
-            _hostSearchEngine.StoragePath = "Storage\\HostSearchEngine";
+            _hostSearchEngine.StoragePath = "Storage/HostSearchEngine";
             // Host names are indexed with SimpleAnalyzer, which splits on non-letters and
             // lowercases. A search for one label of a host name can therefore match.
-            _hostSearchEngine.AddAnalyzer("Name", new Lucene.Net.Analysis.SimpleAnalyzer());
+            _hostSearchEngine.AddAnalyzer("Name", new Lucene.Net.Analysis.Core.SimpleAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48));
 
             _watchpointSearchEngine = new SearchEngineCore<WatchPointDescription>();
-            _watchpointSearchEngine.StoragePath = "Storage\\WatchpointSearchEngine";
+            _watchpointSearchEngine.StoragePath = "Storage/WatchpointSearchEngine";
 
             _uriState = new SearchEngineCore<BELROREN.Crawler.Library.Contracts.UriState>();
-            _uriState.StoragePath = "Storage\\UriStateSearchEngine";
+            _uriState.StoragePath = "Storage/UriStateSearchEngine";
         }
 
         #endregion
@@ -271,6 +271,15 @@ namespace BELROREN.Crawler.Library.Core
             try
             {
                 _hostSearchEngine.Uninitialize();
+            }
+            catch (Exception exc)
+            {
+                CwEnvironment.Instance.Logger.AddEvent(exc, null, LogMessageType.Err, null, this);
+            }
+
+            try
+            {
+                _uriState.Uninitialize();
             }
             catch (Exception exc)
             {
@@ -758,13 +767,14 @@ namespace BELROREN.Crawler.Library.Core
                                         }
 
                                         // When no known prefix is found, the page before the '#'
-                                        // is processed as a post. The first Post entity from it
-                                        // becomes the parent. If Process finds nothing new, the
-                                        // comment is stored without a parent.
+                                        // (the whole link if it has none) is processed as a post.
+                                        // The first Post entity from it becomes the parent. If
+                                        // Process finds nothing new, the comment is stored without
+                                        // a parent.
                                         if (parentUri == null)
                                         {
                                             BlogEntity[] blogResults;
-                                            var result = Process(new Uri(rssItem.Link.Substring(0, index)), processSystemHostWatchPoint, out blogResults);
+                                            var result = Process(new Uri(index < 0 ? rssItem.Link : rssItem.Link.Substring(0, index)), processSystemHostWatchPoint, out blogResults);
 
                                             if (blogResults != null && blogResults.Any())
                                             {
@@ -1385,7 +1395,7 @@ namespace BELROREN.Crawler.Library.Core
                 else if (htmlBaseNode.Attributes["class"] != null && htmlBaseNode.Attributes["class"].Value.Contains("tag"))
                 {
                     if (parent.SubElements.All(c =>
-                        c.Value != htmlBaseNode.Attributes["rel"].Value))
+                        c.Value != htmlBaseNode.Attributes["rel"]?.Value))
                     {
                         if (parent.SubElements.All(c =>
                         c.Value != htmlBaseNode.InnerText.Trim()))
@@ -2312,6 +2322,98 @@ namespace BELROREN.Crawler.Library.Core
             return result;
         }
 
+        /// <summary>
+        /// Copies the editable fields (state, user agent, owner) onto the stored description.
+        /// Returns null for an unknown id.
+        /// </summary>
+        public SystemHostDescription UpdateHost(UserInfo userInfo, SystemHostDescription hostDescription)
+        {
+            var host = _hostStorage.GetHost(hostDescription.Id);
+            if (host == null)
+                return null;
+
+            var result = host.Description;
+            result.State = hostDescription.State;
+            result.OverrideUserAgent = hostDescription.OverrideUserAgent;
+            result.Owner = hostDescription.Owner;
+
+            if (result.Changed)
+            {
+                _hostSearchEngine.Update(result);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Removes the host and its watch points from the indexes and the host from storage.
+        /// </summary>
+        public bool DeleteHost(UserInfo userInfo, int hostId)
+        {
+            _hostSearchEngine.Delete(new SystemHostDescription { Id = hostId });
+            var host = _hostStorage.GetHost(hostId);
+            if (host == null)
+                return false;
+
+            foreach (var watchpoint in host.WatchPoints.ToArray())
+                _watchpointSearchEngine.Delete(watchpoint.Description);
+
+            return _hostStorage.RemoveHost(hostId);
+        }
+
+        /// <summary>
+        /// Clears the last error and makes the watch point due now. With reCreateRules its rules
+        /// are dropped and the host is analyzed again, as for a new watch point; otherwise it is
+        /// Ready.
+        /// </summary>
+        public void ResetWatchPointById(int id, bool reCreateRules)
+        {
+            var watchpoint = _hostStorage.GetSystemWatchPoint(id);
+            if (watchpoint == null)
+                return;
+
+            watchpoint.Description.LastExecutionMessage = null;
+            watchpoint.Description.LastExceptionType = null;
+            watchpoint.Description.NextPoll = DateTime.Now;
+
+            if (reCreateRules)
+            {
+                watchpoint.Rules = new Rule[0];
+                watchpoint.CommentRules = new Rule[0];
+                watchpoint.Description.State = SystemWatchPointState.New;
+
+                var lockTaken = false;
+                try
+                {
+                    Monitor.Enter(_watchPointToJobsMapping, ref lockTaken);
+
+                    var analyzeHost = Host.Create(watchpoint.Description.HostUri);
+                    var jobId = HostAnalyzer.AnalyzeHost(analyzeHost, new[] { watchpoint.Description.Uri }, null);
+
+                    if (jobId != -1)
+                        _watchPointToJobsMapping[jobId] = watchpoint;
+                }
+                finally
+                {
+                    if (lockTaken) Monitor.Exit(_watchPointToJobsMapping);
+                }
+            }
+            else
+                watchpoint.Description.State = SystemWatchPointState.Ready;
+
+            _watchpointSearchEngine.Update(watchpoint.Description);
+        }
+
+        /// <summary>
+        /// Indexes the stored entity again.
+        /// </summary>
+        public void ResetEntityById(int id)
+        {
+            var entity = _entityStorage.GetEntity(id);
+            if (entity != null)
+                _entitySearchEngine.Update(entity);
+        }
+
         public StorageInfo GetDocumentStorage(int documentId)
         {
             return _documentStorage.GetStorageInfo(documentId);
@@ -2340,7 +2442,7 @@ namespace BELROREN.Crawler.Library.Core
              {
                  if (FtpPublisher.ProcessDocument(entityId,
                      Path.Combine(_entityStorage.RootStorage, "documents"),
-                   Path.Combine(_hostStorage.RootStorage, "Watchpoints"),
+                   Path.Combine(_hostStorage.RootStorage, "watchpoints"),
                      _documentStorage.RootStorage,
                      memoryStream, _documentStorage.FolderSize))
                  {

@@ -5,26 +5,27 @@ using System.Runtime.Serialization;
 namespace BELROREN.Crawler.Library.Models
 {
     /// <summary>
-    /// A registered crawler service address; the same table the web front-end keeps its service list in.
+    /// A registered service address (table ServiceApis, shared with the web): the crawler writes
+    /// its endpoint here with the id of the application that serves it.
     /// </summary>
     [EdmEntityTypeAttribute(NamespaceName="EnvironmentModel", Name="ServiceApis")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
-    public partial class ServiceApis : EntityObject
+    public class ServiceApis : EntityObject
     {
         [EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [DataMemberAttribute()]
         public int Id
         {
-            get
-            {
-                return _Id;
-            }
+            get { return _Id; }
             set
             {
-                ReportPropertyChanging("Id");
-                _Id = StructuralObject.SetValidValue(value);
-                ReportPropertyChanged("Id");
+                if (_Id != value)
+                {
+                    ReportPropertyChanging("Id");
+                    _Id = StructuralObject.SetValidValue(value);
+                    ReportPropertyChanged("Id");
+                }
             }
         }
         private int _Id;
@@ -33,10 +34,7 @@ namespace BELROREN.Crawler.Library.Models
         [DataMemberAttribute()]
         public string Name
         {
-            get
-            {
-                return _Name;
-            }
+            get { return _Name; }
             set
             {
                 ReportPropertyChanging("Name");
@@ -50,10 +48,7 @@ namespace BELROREN.Crawler.Library.Models
         [DataMemberAttribute()]
         public string Uri
         {
-            get
-            {
-                return _Uri;
-            }
+            get { return _Uri; }
             set
             {
                 ReportPropertyChanging("Uri");
@@ -67,10 +62,7 @@ namespace BELROREN.Crawler.Library.Models
         [DataMemberAttribute()]
         public Nullable<int> ApplicationId
         {
-            get
-            {
-                return _ApplicationId;
-            }
+            get { return _ApplicationId; }
             set
             {
                 ReportPropertyChanging("ApplicationId");
@@ -84,10 +76,7 @@ namespace BELROREN.Crawler.Library.Models
         [DataMemberAttribute()]
         public global::System.DateTime CreatedDate
         {
-            get
-            {
-                return _CreatedDate;
-            }
+            get { return _CreatedDate; }
             set
             {
                 ReportPropertyChanging("CreatedDate");
@@ -101,10 +90,7 @@ namespace BELROREN.Crawler.Library.Models
         [DataMemberAttribute()]
         public global::System.DateTime ModifiedDate
         {
-            get
-            {
-                return _ModifiedDate;
-            }
+            get { return _ModifiedDate; }
             set
             {
                 ReportPropertyChanging("ModifiedDate");
