@@ -12,6 +12,19 @@ using System.ComponentModel;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using System.Data.Entity.Core.Metadata.Edm;
+using BELROREN.Crawler.Library.Models;
+
+[assembly: EdmSchemaAttribute()]
+#region EDM Relationship Metadata
+
+[assembly: EdmRelationshipAttribute("EnvironmentModel", "FK_cw_Application_cw_Computer", "cw_Computer", RelationshipMultiplicity.ZeroOrOne, typeof(cw_Computer), "cw_Application", RelationshipMultiplicity.Many, typeof(cw_Application), true)]
+[assembly: EdmRelationshipAttribute("EnvironmentModel", "FK_cw_Event_cw_EventType", "cw_EventType", RelationshipMultiplicity.One, typeof(cw_EventType), "cw_Event", RelationshipMultiplicity.Many, typeof(cw_Event), true)]
+[assembly: EdmRelationshipAttribute("EnvironmentModel", "FK_cw_EventType_cw_EventType", "cw_EventType", RelationshipMultiplicity.ZeroOrOne, typeof(cw_EventType), "cw_EventType1", RelationshipMultiplicity.Many, typeof(cw_EventType), true)]
+[assembly: EdmRelationshipAttribute("EnvironmentModel", "FK_cw_Statistic_cw_StatisticType1", "cw_StatisticType", RelationshipMultiplicity.One, typeof(cw_StatisticType), "cw_Statistic", RelationshipMultiplicity.Many, typeof(cw_Statistic), true)]
+[assembly: EdmRelationshipAttribute("EnvironmentModel", "FK_cw_StatisticType_cw_StatisticType", "cw_StatisticType", RelationshipMultiplicity.ZeroOrOne, typeof(cw_StatisticType), "cw_StatisticType1", RelationshipMultiplicity.Many, typeof(cw_StatisticType), true)]
+
+#endregion
 
 namespace BELROREN.Crawler.Library.Models
 {
