@@ -6,6 +6,9 @@ cd "$(dirname "$0")/.."
 bash scripts/install.sh
 dotnet build BELROREN.slnx -c Release --no-restore -v q -nologo
 bash scripts/db.sh reset
+# Mono's local event log, with the CrawlerSystem source that the crawler's service wrapper writes to.
+export MONO_EVENTLOG_TYPE=local:$PWD/tests/bin/EventLog
+mkdir -p tests/bin/EventLog/BF/CrawlerSystem
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
 mono "$runner" tests/bin/Release/net48/BELROREN.Tests.dll -noshadow -parallel none -xml tests/results.xml "$@"

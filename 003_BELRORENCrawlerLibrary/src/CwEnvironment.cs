@@ -144,7 +144,7 @@ namespace BELROREN.Crawler.Library
         private CwEnvironment()
         {
             //Load configuration
-            var configurationFile = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location) + ".environment.xml";
+            var configurationFile = Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName) + ".environment.xml";
             _configuration = EnvironmentConfiguration.CreateOrOpen(configurationFile);
 
             //Setup logger

@@ -266,8 +266,9 @@ namespace BELROREN.Console.Helper {
             _titleUpdateTimer.Elapsed += UpdateTitle;
             _titleUpdateTimer.Start();
 			try{
-	            // Piped input has no keys to read: each line is a command, and the end of input ends the loop.
-	            if (Console.IsInputRedirected) {
+	            // Without a terminal on both sides there are no keys to read: each line is a command, and the end
+	            // of input ends the loop.
+	            if (Console.IsInputRedirected || Console.IsOutputRedirected) {
 	                string line;
 	                while (!_quit && (line = Console.ReadLine()) != null) ProcessCommand(line);
 	                return;

@@ -475,6 +475,9 @@ namespace BELROREN.Crawler.Library.Wrappers
                 if (_serviceHost.State == CommunicationState.Closed || _serviceHost.State == CommunicationState.Created)
                 {
                     _serviceHost.Open();
+                    // Mono's ServiceHost.Open leaves an ambient transaction on this thread that nothing
+                    // commits; cleared, so that the registration below is saved.
+                    System.Transactions.Transaction.Current = null;
 
                     ConsoleHelper.WriteLine(ConsoleColor.Yellow, "Crawler System Endpoints");
                     foreach (var endpoint in _serviceHost.Description.Endpoints)
