@@ -5,8 +5,8 @@ using System.Web.Hosting;
 namespace BELROREN.Tests
 {
     // Runs a test of the web (008) in an ASP.NET application domain of its own, whose Web.config (tests/008/Web.config)
-    // is the web's configuration (System.Web, once started, reads no other configuration file): a site folder with
-    // that Web.config and, as its bin, the tests' folder.
+    // is the web's configuration: a site folder with that Web.config and, as its bin, the tests' folder. The domain is
+    // made from a domain in between, so that System.Web never starts in the test runner's own domain.
     public class WebHost : MarshalByRefObject
     {
         static WebHost host;
@@ -15,14 +15,20 @@ namespace BELROREN.Tests
         {
             if (host == null)
             {
-                var bin = AppDomain.CurrentDomain.BaseDirectory;
-                var site = Path.Combine(Path.GetTempPath(), "belroren-webtest-" + System.Diagnostics.Process.GetCurrentProcess().Id);
-                Directory.CreateDirectory(site);
-                File.Copy(Path.Combine(bin, "Web.config"), Path.Combine(site, "Web.config"), true);
-                System.Diagnostics.Process.Start("ln", "-sfn \"" + bin.TrimEnd('/') + "\" \"" + Path.Combine(site, "bin") + "\"").WaitForExit();
-                host = (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", site);
+                var domain = AppDomain.CreateDomain("web-launcher", null, AppDomain.CurrentDomain.SetupInformation);
+                host = ((WebHost)domain.CreateInstanceAndUnwrap(typeof(WebHost).Assembly.FullName, typeof(WebHost).FullName)).Start();
             }
             host.Invoke(test);
+        }
+
+        public WebHost Start()
+        {
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            var site = Path.Combine(Path.GetTempPath(), "belroren-webtest-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(site);
+            File.Copy(Path.Combine(bin, "Web.config"), Path.Combine(site, "Web.config"), true);
+            System.Diagnostics.Process.Start("ln", "-sfn \"" + bin.TrimEnd('/') + "\" \"" + Path.Combine(site, "bin") + "\"").WaitForExit();
+            return (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", site);
         }
 
         public void Invoke(Action test)
