@@ -118,9 +118,9 @@ namespace BELROREN.CrawlerWeb2.Helpers
             if(filterDate.HasValue)
 	        {
                 // The range runs from the given day to the next day, for example 5 March gives
-                // "Created:[05.03.2024 TO 06.03.2024]". The dd.MM.yyyy format is what the search
-                // term expects.
-                search.SearchTerm = string.Format("Created:[{0} TO {1}]", filterDate.Value.Date.ToString("dd.MM.yyyy"), filterDate.Value.Date.AddDays(1).ToString("dd.MM.yyyy"));
+                // "Created:[2024-03-05 TO 2024-03-06]". The crawler parses the bounds in its own
+                // culture, which reads the yyyy-MM-dd form the same in any.
+                search.SearchTerm = string.Format("Created:[{0} TO {1}]", filterDate.Value.Date.ToString("yyyy-MM-dd"), filterDate.Value.Date.AddDays(1).ToString("yyyy-MM-dd"));
 			}
             
 
