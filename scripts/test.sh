@@ -9,9 +9,13 @@ bash scripts/db.sh reset
 # Mono's local event log, with the CrawlerSystem source that the crawler's service wrapper writes to.
 export MONO_EVENTLOG_TYPE=local:$PWD/tests/bin/EventLog
 mkdir -p tests/bin/EventLog/BF/CrawlerSystem
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+# The runner runs the tests in its own application domain, with the tests' configuration as its own: under Mono,
+# HttpUtility in any other domain swaps the configuration system for ASP.NET's and the connection strings are lost.
+out=tests/bin/Release/net48
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/{xunit.console.exe,*.dll} $out/
+cp $out/BELROREN.Tests.dll.config $out/xunit.console.exe.config
 set +e
-mono "$runner" tests/bin/Release/net48/BELROREN.Tests.dll -noshadow -parallel none -xml tests/results.xml "$@"
+mono $out/xunit.console.exe $out/BELROREN.Tests.dll -noappdomain -parallel none -xml tests/results.xml "$@"
 rc=$?
 set -e
 python3 - tests/results.xml <<'PY'

@@ -69,9 +69,6 @@ namespace BELROREN.Tests
             var configuration = CwEnvironment.Instance.Configuration;
             var oldId = configuration.ApplicationId;
             var oldPath = configuration.Path;
-            // Read the configuration before the working folder changes: Mono's configuration system
-            // does not find it afterwards.
-            new EnvironmentEntities().Dispose();
             Environment.CurrentDirectory = folder;
             // As auto-registration leaves them: the row is named after the program's folder.
             configuration.Path = folder;

@@ -2438,6 +2438,9 @@ namespace BELROREN.Crawler.Library.Core
               result.ParentEntityId =blogEntity.ParentId;
             result.Type = blogEntity.Type.ToString();
 
+             // The export reads the watch point's description from disk, which the host storage
+             // otherwise writes only every five minutes.
+             _hostStorage.Save();
              using (var memoryStream = new System.IO.MemoryStream())
              {
                  if (FtpPublisher.ProcessDocument(entityId,
@@ -2449,11 +2452,9 @@ namespace BELROREN.Crawler.Library.Core
                      memoryStream.Position = 0;
                      var reader = new System.IO.StreamReader(memoryStream);
                      result.MetsXml = reader.ReadToEnd();
+                     result.MD5 = Library.Core.Checksum.StringMD5(result.MetsXml);
                  }
              }
-            
-
-            result.MD5 = Library.Core.Checksum.StringMD5(result.MetsXml);
             return result;
         }
 
