@@ -91,6 +91,9 @@ namespace BELROREN.Tests
                 finally
                 {
                     wrapper.UnInitialize();
+                    // Mono's WCF client leaves an ambient transaction on the thread that nothing completes; the
+                    // database work of the tests after this one would run in it.
+                    System.Transactions.Transaction.Current = null;
                 }
             }
         }

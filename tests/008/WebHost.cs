@@ -13,12 +13,29 @@ namespace BELROREN.Tests
 
         public static void Run(Action test)
         {
-            if (host == null)
+            Host.Invoke(test);
+        }
+
+        /// <summary>
+        /// The test gets the argument and returns a result: they cross between the domains, as a lambda that captures
+        /// nothing does.
+        /// </summary>
+        public static string Run(Func<string, string> test, string argument)
+        {
+            return Host.Invoke(test, argument);
+        }
+
+        static WebHost Host
+        {
+            get
             {
-                var domain = AppDomain.CreateDomain("web-launcher", null, AppDomain.CurrentDomain.SetupInformation);
-                host = ((WebHost)domain.CreateInstanceAndUnwrap(typeof(WebHost).Assembly.FullName, typeof(WebHost).FullName)).Start();
+                if (host == null)
+                {
+                    var domain = AppDomain.CreateDomain("web-launcher", null, AppDomain.CurrentDomain.SetupInformation);
+                    host = ((WebHost)domain.CreateInstanceAndUnwrap(typeof(WebHost).Assembly.FullName, typeof(WebHost).FullName)).Start();
+                }
+                return host;
             }
-            host.Invoke(test);
         }
 
         public WebHost Start()
@@ -34,6 +51,11 @@ namespace BELROREN.Tests
         public void Invoke(Action test)
         {
             test();
+        }
+
+        public string Invoke(Func<string, string> test, string argument)
+        {
+            return test(argument);
         }
 
         public override object InitializeLifetimeService()
