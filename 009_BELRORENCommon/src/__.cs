@@ -51,6 +51,10 @@ namespace BELROREN.Common
         删除 = 3,
         查看 = 4,
         审批 = 5,
+        新增 = 添加,
+        见凭证 = 查看,
+        查看凭证 = 查看,
+        审核 = 审批,
     }
 
     /// <summary>
