@@ -43,6 +43,7 @@ namespace BELROREN.WinUI
             this.Controls.Add(menu主菜单);
             this.Controls.Add(bar状态);
             this.Activated += (s, e) => fn显示状态();
+            this.Shown += (s, e) => fn显示状态();
         }
 
         /// <summary>

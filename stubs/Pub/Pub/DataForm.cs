@@ -53,6 +53,8 @@ namespace Pub.WinForm
         private DataMode _dataMode = DataMode.View;
         private DataToolSctrip _dataToolStrip;
         private bool _loaded;
+        private bool _adding;
+        private object _current;
         private readonly List<StringRule> _rules = new List<StringRule>();
 
         public DataForm()
@@ -92,15 +94,8 @@ namespace Pub.WinForm
             set
             {
                 dataSource.DataMember = "";
-                if (value.List is DataView)
-                {
-                    dataSource.DataSource = value.List;
-                }
-                else
-                {
-                    dataSource.DataSource = value.DataSource;
-                    dataSource.DataMember = value.DataMember;
-                }
+                dataSource.DataSource = value.DataSource;
+                dataSource.DataMember = value.DataMember;
                 dataSource.Position = value.Position;
             }
         }
@@ -272,15 +267,28 @@ namespace Pub.WinForm
 
         private void BeginAddNew()
         {
-            object item = dataSource.AddNew();
-            // Mono's BindingSource.AddNew leaves Position where it was.
-            dataSource.Position = dataSource.IndexOf(item);
+            // Current is raised once the new row is in place: a handler that writes to the row while the
+            // DataView is still adding it corrupts the table's index on Mono.
+            _adding = true;
+            try
+            {
+                object item = dataSource.AddNew();
+                // Mono's BindingSource.AddNew leaves Position where it was.
+                dataSource.Position = dataSource.IndexOf(item);
+            }
+            finally
+            {
+                _adding = false;
+            }
             OnCurrent();
         }
 
+        // Raised when another row becomes current (not for changes within the row).
         private void OnCurrent()
         {
-            if (_loaded) Current?.Invoke(this, EventArgs.Empty);
+            if (!_loaded || _adding || dataSource.Current == _current) return;
+            _current = dataSource.Current;
+            Current?.Invoke(this, EventArgs.Empty);
         }
 
         private static string Check(StringRule rule, DataRow row)
@@ -302,14 +310,28 @@ namespace Pub.WinForm
             return null;
         }
 
-        // Mono neither validates containers nor pushes typed text on EndEdit: write every binding back.
+        // Mono neither validates containers nor pushes typed text on EndEdit (and ignores hidden controls'
+        // bindings): write every bound property of the form's controls into the current row.
         private void PushValues(Control parent)
         {
+            DataRowView view = dataSource.Current as DataRowView;
             foreach (Control c in parent.Controls)
             {
                 foreach (Binding b in c.DataBindings)
                 {
-                    if (b.DataSource == dataSource && b.IsBinding) b.WriteValue();
+                    string field = b.BindingMemberInfo.BindingField;
+                    if (b.DataSource != dataSource || view == null || !view.Row.Table.Columns.Contains(field)) continue;
+                    Type type = view.Row.Table.Columns[field].DataType;
+                    object value = c.GetType().GetProperty(b.PropertyName).GetValue(c, null);
+                    if (value == null || (value is string && (string)value == "" && type != typeof(string)))
+                    {
+                        value = DBNull.Value;
+                    }
+                    else if (value.GetType() != type)
+                    {
+                        value = Convert.ChangeType(value, type);
+                    }
+                    if (!object.Equals(view[field], value)) view[field] = value;
                 }
                 PushValues(c);
             }
