@@ -6,11 +6,10 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
-using System.Data.Common;
 using System.Linq;
-using Npgsql;
-using NpgsqlTypes;
+using System.Data.SqlClient;
 using Pub.DataAccessBase;
+using SqlServerStandIn;
 
 namespace Pub.DataAccessBase
 {
@@ -40,20 +39,20 @@ namespace Pub.DataAccessBase
     /// <summary>The SQL helper of a daBase: one connection, an optional transaction.</summary>
     public class DataBase : IDisposable
     {
-        private readonly NpgsqlConnection _connection;
-        private NpgsqlTransaction _transaction;
+        private readonly StandInConnection _connection;
+        private StandInTransaction _transaction;
 
         public DataBase(string connectionString)
         {
-            _connection = new NpgsqlConnection(connectionString);
+            _connection = new StandInConnection(connectionString);
         }
 
         /// <summary>Fills the named table of ds from the SQL; values given as parameters are named @name in the text.</summary>
         public void FillDataSetBySql(DataSet ds, string table, string sql, params DbParameter[] parameters)
         {
-            NpgsqlCommand command = Command(sql);
-            foreach (DbParameter p in parameters) command.Parameters.Add(ToNpgsql(p));
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(command))
+            StandInCommand command = Command(sql);
+            foreach (DbParameter p in parameters) command.Parameters.Add(ToSql(p));
+            using (StandInDataAdapter adapter = new StandInDataAdapter(command))
             {
                 adapter.Fill(ds, table);
             }
@@ -79,10 +78,9 @@ namespace Pub.DataAccessBase
         /// <summary>Writes the table's changes to the table that selectSql reads, in the current transaction.</summary>
         public void UpdateTable(string selectSql, DataTable table)
         {
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(Command(selectSql)))
-            using (NpgsqlCommandBuilder builder = new NpgsqlCommandBuilder(adapter))
+            using (StandInDataAdapter adapter = new StandInDataAdapter(Command(selectSql)))
+            using (StandInCommandBuilder builder = new StandInCommandBuilder(adapter))
             {
-                builder.ConflictOption = ConflictOption.OverwriteChanges;
                 adapter.Update(table);
             }
         }
@@ -90,7 +88,7 @@ namespace Pub.DataAccessBase
         public void beginTran()
         {
             Open();
-            _transaction = _connection.BeginTransaction();
+            _transaction = (StandInTransaction)_connection.BeginTransaction();
         }
 
         public void commitTran()
@@ -106,24 +104,17 @@ namespace Pub.DataAccessBase
             _transaction = null;
         }
 
-        /// <summary>
-        /// Runs the procedure (here a function) with the input parameters in order; its result goes into the
-        /// ReturnValue parameter.
-        /// </summary>
+        /// <summary>Runs the procedure; its return code goes into the ReturnValue parameter.</summary>
         public void RunSQLProcedure(string name, DbParameters parameters)
         {
-            List<DbParameter> inputs = parameters.Where(p => p.Direction == ParameterDirection.Input).ToList();
-            NpgsqlCommand command = Command("SELECT " + name + "(" + string.Join(", ", inputs.Select((p, i) => "@p" + i)) + ")");
-            for (int i = 0; i < inputs.Count; i++)
+            StandInCommand command = Command(name);
+            command.CommandType = CommandType.StoredProcedure;
+            List<SqlParameter> sqlParameters = parameters.Select(ToSql).ToList();
+            foreach (SqlParameter p in sqlParameters) command.Parameters.Add(p);
+            command.ExecuteNonQuery();
+            for (int i = 0; i < parameters.Count; i++)
             {
-                NpgsqlParameter parameter = ToNpgsql(inputs[i]);
-                parameter.ParameterName = "@p" + i;
-                command.Parameters.Add(parameter);
-            }
-            object result = command.ExecuteScalar();
-            foreach (DbParameter p in parameters.Where(p => p.Direction == ParameterDirection.ReturnValue))
-            {
-                p.Value = result;
+                if (parameters[i].Direction != ParameterDirection.Input) parameters[i].Value = sqlParameters[i].Value;
             }
         }
 
@@ -138,29 +129,17 @@ namespace Pub.DataAccessBase
             if (_connection.State != ConnectionState.Open) _connection.Open();
         }
 
-        private NpgsqlCommand Command(string sql)
+        private StandInCommand Command(string sql)
         {
             Open();
-            return new NpgsqlCommand(Translate(sql), _connection, _transaction);
+            return new StandInCommand(sql, _connection) { Transaction = _transaction };
         }
 
-        private static string Translate(string sql)
+        private static SqlParameter ToSql(DbParameter p)
         {
-            return sql;
-        }
-
-        private static NpgsqlParameter ToNpgsql(DbParameter p)
-        {
-            NpgsqlDbType type;
-            switch (p.DbType.ToUpperInvariant())
-            {
-                case "INT": type = NpgsqlDbType.Integer; break;
-                case "DECIMAL": case "MONEY": type = NpgsqlDbType.Numeric; break;
-                case "DATETIME": type = NpgsqlDbType.Timestamp; break;
-                case "BIT": type = NpgsqlDbType.Boolean; break;
-                default: type = NpgsqlDbType.Varchar; break;
-            }
-            return new NpgsqlParameter(p.Name, type) { Value = p.Value ?? DBNull.Value };
+            SqlDbType type;
+            if (!Enum.TryParse(p.DbType, true, out type)) type = SqlDbType.VarChar;
+            return new SqlParameter(p.Name, type, p.Size) { Direction = p.Direction, Value = p.Value ?? DBNull.Value };
         }
     }
 }
