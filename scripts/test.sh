@@ -6,6 +6,14 @@ cd "$(dirname "$0")/.."
 bash scripts/install.sh
 dotnet build BELROREN.slnx -c Release --no-restore -v q -nologo
 bash scripts/db.sh reset
+# The WinForms tests need a display: a virtual one where there is none.
+if [ -z "$DISPLAY" ]; then
+  Xvfb :47 -screen 0 1280x1024x24 -nolisten tcp >/dev/null 2>&1 &
+  xvfb=$!
+  trap 'kill $xvfb' EXIT
+  export DISPLAY=:47
+  sleep 1
+fi
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
 mono "$runner" tests/bin/Release/net48/BELROREN.Tests.dll -noshadow -parallel none -xml tests/results.xml "$@"
