@@ -192,13 +192,15 @@ namespace BELROREN.Tests
             foreach (Control c in form.Controls)
             {
                 Button b = c as Button;
-                if (b != null && results.Contains(b.DialogResult))
+                // Mono's message box leaves DialogResult unset on some buttons: their text names the result.
+                if (b != null && results.Any(r => b.DialogResult == r || b.Text.Replace("&", "") == r.ToString()))
                 {
                     b.PerformClick();
                     return;
                 }
             }
-            throw new Exception("unexpected window: " + form.GetType().Name + " " + form.Text);
+            throw new Exception("unexpected window: " + form.GetType().Name + " " + form.Text + ": "
+                + string.Join(",", form.Controls.OfType<Button>().Select(b => b.Text + "=" + b.DialogResult)));
         }
 
         private static void Tool(Form form, string toolStrip, string item)
