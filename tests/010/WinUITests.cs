@@ -150,14 +150,19 @@ namespace BELROREN.Tests
         // Every other form (dialog, message box) that opens meanwhile goes to answer once.
         private static void Answer(Form form, Action<Form> answer, Action action)
         {
-            var answered = new System.Collections.Generic.HashSet<Form>();
+            var seen = new System.Collections.Generic.Dictionary<Form, int>();
             Exception failure = null;
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (open == form || !open.Visible || !answered.Add(open)) continue;
+                    // A window is answered on the second tick that sees it, once it has finished showing.
+                    int count;
+                    seen.TryGetValue(open, out count);
+                    if (open == form || !open.Visible || count >= 2) continue;
+                    seen[open] = ++count;
+                    if (count < 2) continue;
                     try { answer(open); }
                     catch (Exception ex) { failure = failure ?? ex; open.Close(); }
                 }
