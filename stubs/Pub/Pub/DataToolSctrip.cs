@@ -26,6 +26,7 @@ namespace Pub.WinForm
                     continue;
                 }
                 ToolStripButton button = new ToolStripButton(name) { Name = "tool" + name, DisplayStyle = ToolStripItemDisplayStyle.Text };
+                button.Click += (s, e) => OnTool(button.Name);
                 Items.Add(button);
             }
             Items.Insert(Items.IndexOfKey("tool前记录") + 1, _position);
@@ -88,10 +89,9 @@ namespace Pub.WinForm
             }
         }
 
-        protected override void OnItemClicked(ToolStripItemClickedEventArgs e)
+        // A button's Click (by mouse or PerformClick) acts on the form.
+        private void OnTool(string name)
         {
-            base.OnItemClicked(e);
-            string name = e.ClickedItem.Name;
             if (_form == null) return;
             if (name == "tool保存" && 保存Click != null)
             {
