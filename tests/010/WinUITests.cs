@@ -163,8 +163,13 @@ namespace BELROREN.Tests
                     if (open == form || !open.Visible || count >= 2) continue;
                     seen[open] = ++count;
                     if (count < 2) continue;
-                    try { answer(open); }
-                    catch (Exception ex) { failure = failure ?? ex; open.Close(); }
+                    // Answered from the message loop, not inside this tick: an answer may open a modal window itself.
+                    Form target = open;
+                    target.BeginInvoke((Action)(() =>
+                    {
+                        try { answer(target); }
+                        catch (Exception ex) { failure = failure ?? ex; target.Close(); }
+                    }));
                 }
             };
             form.Shown += (s, e) =>
