@@ -17,7 +17,7 @@ namespace BELROREN.Tests
 {
     // The accounting program's setup jobs, through its forms as the main menu opens them (under Xvfb: scripts/test.sh
     // starts one where there is no display) on the accounting database that scripts/test.sh reloads. Each modal dialog
-    // or message box a form opens is answered by the handler the test gives.
+    // or message box a form opens is answered by the handler the test gives, when the program goes idle.
     public class WinUITests
     {
         public WinUITests()
@@ -41,7 +41,7 @@ namespace BELROREN.Tests
                     limit.Text = "借方必有";
                     limit.ValueText = "2";
                     Tool(frm, "dts凭证类别管理", "tool保存");
-                    frm.Close();
+                    frm.DialogResult = DialogResult.Cancel;
                 }
                 else Click(frm, DialogResult.OK);
             }, () =>
@@ -150,20 +150,15 @@ namespace BELROREN.Tests
         // Every other form (dialog, message box) that opens meanwhile goes to answer once.
         private static void Answer(Form form, Action<Form> answer, Action action)
         {
-            var seen = new System.Collections.Generic.Dictionary<Form, int>();
+            var answered = new System.Collections.Generic.HashSet<Form>();
             Exception failure = null;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            EventHandler idle = (s, e) =>
             {
                 foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    // A window is answered on the second tick that sees it, once it has finished showing.
-                    int count;
-                    seen.TryGetValue(open, out count);
-                    if (open == form || !open.Visible || count >= 2) continue;
-                    seen[open] = ++count;
-                    if (count < 2) continue;
-                    // Answered from the message loop, not inside this tick: an answer may open a modal window itself.
+                    if (open == form || !open.Visible || !open.IsHandleCreated || !answered.Add(open)) continue;
+                    // Answered from the message loop once the window has finished showing: an answer may open a
+                    // modal window itself.
                     Form target = open;
                     target.BeginInvoke((Action)(() =>
                     {
@@ -178,9 +173,9 @@ namespace BELROREN.Tests
                 catch (Exception ex) { failure = failure ?? ex; }
                 form.Close();
             };
-            timer.Start();
+            Application.Idle += idle;
             form.ShowDialog();
-            timer.Stop();
+            Application.Idle -= idle;
             form.Dispose();
             if (failure != null) throw new Exception("form job failed", failure);
         }
