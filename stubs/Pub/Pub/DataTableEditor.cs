@@ -17,6 +17,7 @@ namespace Pub.WinForm
             public DateTime Min, Max;
         }
 
+        private bool _autoSize;
         private readonly Dictionary<string, DateRule> _dateRules = new Dictionary<string, DateRule>();
 
         public DataTableEditor()
@@ -77,7 +78,15 @@ namespace Pub.WinForm
                     column.DefaultCellStyle.BackColor = ReadOnlyColumnColor;
                 }
             }
+            _autoSize = autoSize;
             if (autoSize) AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+        }
+
+        // Forms set the formats before they query: the columns are sized again whenever new rows arrive.
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
+            base.OnDataBindingComplete(e);
+            if (_autoSize) AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
         }
 
         public void AddDateTimeValidateRule(bool allowEmpty, string column, string caption, DateTime min, DateTime max)
