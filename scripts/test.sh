@@ -14,6 +14,14 @@ mkdir -p tests/bin/EventLog/BF/CrawlerSystem
 out=tests/bin/Release/net48
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/{xunit.console.exe,*.dll} $out/
 cp $out/BELROREN.Tests.dll.config $out/xunit.console.exe.config
+# The WinForms tests need a display: a virtual one where there is none.
+if [ -z "$DISPLAY" ]; then
+  Xvfb :47 -screen 0 1280x1024x24 -nolisten tcp >/dev/null 2>&1 &
+  xvfb=$!
+  trap 'kill $xvfb' EXIT
+  export DISPLAY=:47
+  sleep 1
+fi
 set +e
 mono $out/xunit.console.exe $out/BELROREN.Tests.dll -noappdomain -parallel none -xml tests/results.xml "$@"
 rc=$?
