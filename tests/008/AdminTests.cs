@@ -111,8 +111,14 @@ namespace BELROREN.Tests
                 Assert.Equal("admin-test-edited", edited.Name);
                 Assert.Equal(shown.CreatedDate, edited.CreatedDate);
 
+                // A service in use: the user who chose it is left without one, its mappings go with it.
+                Admin<UserToServiceMappingController>("/Admin/UserToServiceMapping/Select").Select(id, UserId);
+                Scalar("INSERT INTO UserToServiceMapping (ApiKey, UserId, RoleId, ServiceApiId, CreatedDate) " +
+                    "VALUES ('admin-test-key', '" + UserId + "', '" + RoleId + "', " + id + ", LOCALTIMESTAMP)");
                 Admin<ServiceApiController>("/Admin/ServiceApi/Delete").DeleteConfirmed(id);
-                Assert.Null(Scalar("SELECT Id FROM ServiceApis WHERE Id = " + id));
+                Assert.Equal("0 0 ", Scalar("SELECT (SELECT count(*) FROM ServiceApis WHERE Id = " + id + ") || ' ' || " +
+                    "(SELECT count(*) FROM UserToServiceMapping WHERE UserId = '" + UserId + "') || ' ' || " +
+                    "coalesce((SELECT ServiceApiId FROM aspnet_Membership WHERE UserId = '" + UserId + "')::text, '')"));
             });
         }
 

@@ -1,12 +1,14 @@
 -- The web's tables (model WelreRiaModel, 008): the ASP.NET membership subset, UserToServiceMapping and SiteDefaults,
 -- in PostgreSQL for the SQL Server stand-in (unquoted names, README "Databases"). ServiceApis comes from 003's
--- schema, loaded before this file. A user's roles, mappings and profile go with the user.
+-- schema, loaded before this file. A user's roles, mappings and profile go with the user; a deleted service API leaves
+-- the users and applications that used it without a service (they fall back to the application's, or are sent to the
+-- mapping page) and takes its mappings.
 CREATE TABLE aspnet_Applications (
     ApplicationName varchar(256) NOT NULL,
     LoweredApplicationName varchar(256) NOT NULL UNIQUE,
     ApplicationId uuid PRIMARY KEY,
     Description varchar(256) NULL,
-    ServiceApiId int NULL REFERENCES ServiceApis (Id)
+    ServiceApiId int NULL REFERENCES ServiceApis (Id) ON DELETE SET NULL
 );
 
 CREATE TABLE aspnet_Users (
@@ -42,7 +44,7 @@ CREATE TABLE aspnet_Membership (
     FailedPasswordAnswerAttemptCount int NOT NULL,
     FailedPasswordAnswerAttemptWindowStart timestamp NOT NULL,
     Comment text NULL,
-    ServiceApiId int NULL REFERENCES ServiceApis (Id)
+    ServiceApiId int NULL REFERENCES ServiceApis (Id) ON DELETE SET NULL
 );
 
 CREATE TABLE aspnet_Roles (
@@ -79,7 +81,7 @@ CREATE TABLE UserToServiceMapping (
     ApiKey varchar(64) PRIMARY KEY,
     UserId uuid NOT NULL REFERENCES aspnet_Users (UserId) ON DELETE CASCADE,
     RoleId uuid NOT NULL REFERENCES aspnet_Roles (RoleId),
-    ServiceApiId int NOT NULL REFERENCES ServiceApis (Id),
+    ServiceApiId int NOT NULL REFERENCES ServiceApis (Id) ON DELETE CASCADE,
     CreatedDate timestamp NOT NULL
 );
 
