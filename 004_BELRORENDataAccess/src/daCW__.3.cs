@@ -828,6 +828,7 @@ namespace BELROREN.DataAccess
 
                 sql = " SELECT * FROM CW凭证  CWPZ";
                 base.DataBase.UpdateTable(sql.ToString(), source.CW凭证);
+                base.DataBase.UpdateTable(" SELECT * FROM CW凭证明细  CWPZMX", source.CW凭证明细);
 
                 if (useTransaction) base.DataBase.commitTran();
             }
