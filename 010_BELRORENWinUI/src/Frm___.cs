@@ -5,6 +5,7 @@ using Pub;
 using Pub.WinForm;
 using ErpPub.Sys;
 using BELROREN.WinUI.PingZheng;
+using BELROREN.Common;
 
 namespace BELROREN.WinUI
 {
@@ -29,6 +30,15 @@ namespace BELROREN.WinUI
             mnu设置.DropDownItems.Add(fn菜单("凭证类别", () => new Frm凭证类别_列表()));
             mnu设置.DropDownItems.Add(fn菜单("会计期间", () => new Frm会计期间()));
             ToolStripMenuItem mnu凭证 = new ToolStripMenuItem("凭证(&P)");
+            mnu凭证.DropDownItems.Add(fn菜单("填制凭证", () => new Frm填制凭证(enm凭证窗体状态.添加)));
+            ToolStripMenuItem mnu常用凭证 = new ToolStripMenuItem("常用凭证");
+            mnu常用凭证.DropDownItems.Add(fn菜单("发放工资", () => new Frm常用凭证_发放工资()));
+            mnu常用凭证.DropDownItems.Add(fn菜单("交学杂费", () => new Frm常用凭证_交学杂费()));
+            mnu常用凭证.DropDownItems.Add(fn菜单("科研划拨", () => new Frm常用凭证_科研划拨()));
+            mnu凭证.DropDownItems.Add(mnu常用凭证);
+            // 审核：对话框依次显示未审核的凭证（填制凭证的窗口可以同时开着）。
+            mnu凭证.DropDownItems.Add("审核凭证", null, (s, e) => { using (Frm填制凭证 frm = new Frm填制凭证(enm凭证窗体状态.审批)) frm.ShowDialog(this); });
+            mnu凭证.DropDownItems.Add(fn菜单("凭证记账", () => new Frm凭证记账()));
             mnu凭证.DropDownItems.Add(fn菜单("撤销记账", () => new Frm凭证撤销记账()));
             mnu凭证.DropDownItems.Add(fn菜单("月末结账", () => new Frm月末结账()));
             mnu凭证.DropDownItems.Add(fn菜单("记账凭单", () => new Frm记账凭单_列表()));

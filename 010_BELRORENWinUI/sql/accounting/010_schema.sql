@@ -158,7 +158,7 @@ CREATE TABLE CW凭证模板明细 (
     科目编码 varchar(50) NOT NULL REFERENCES CW会计科目,
     科目名称 varchar(100),
     对方科目 varchar(100),
-    比例 numeric(18, 6) NOT NULL DEFAULT 1,
+    比例 numeric(18, 6),
     借贷 varchar(10) NOT NULL,
     项目ID int,
     备注 varchar(200)

@@ -844,7 +844,7 @@ namespace BELROREN.WinUI.PingZheng
                     {
                         row.凭证ID = da.fn查询CW凭证MaxID() + 1;
                         row["临时编号"] = da.fn获取最大临时编号(row.年, row.期) + 1;
-                        row["制单人"] = State.CurrentUser.姓名;
+                        row["制单人"] = State.CurrentUser.登录名;
                         row["制单时间"] = fn当前时间();
                         row["状态ID"] = (int)enm凭证状态.维护;
                         row["状态编码"] = ((int)enm凭证状态.维护).ToString();
@@ -1015,8 +1015,6 @@ namespace BELROREN.WinUI.PingZheng
                 DataRow line = _ds凭证.CW凭证明细.NewRow();
                 line["凭证ID"] = fn当前凭证ID();
                 line["行次"] = ConvertEx.ToInt32(_ds凭证.CW凭证明细.Compute("Max(行次)", "凭证ID = " + fn当前凭证ID())) + 1;
-                line["借方"] = 0m;
-                line["贷方"] = 0m;
                 _ds凭证.CW凭证明细.Rows.Add(line);
                 this.grid凭证明细.CurrentCell = this.grid凭证明细.Rows[this.grid凭证明细.Rows.Count - 1].Cells[this.col摘要.Index];
                 this.grid凭证明细.Focus();
@@ -1063,7 +1061,7 @@ namespace BELROREN.WinUI.PingZheng
                     return;
                 }
                 DataRow row = this.CurrentDataRow;
-                row["审核人"] = State.CurrentUser.姓名;
+                row["审核人"] = State.CurrentUser.登录名;
                 row["审核时间"] = fn当前时间();
                 row["状态ID"] = (int)enm凭证状态.审核;
                 row["状态编码"] = ((int)enm凭证状态.审核).ToString();

@@ -1373,6 +1373,7 @@ namespace BELROREN.WinUI.PingZheng
                 // The voucher dialog is modal and owned by this form. This form builds nothing
                 // further after it returns.
                 frm.ShowDialog(this);
+                frm.Dispose();
             }
             catch (Exception ex)
             {

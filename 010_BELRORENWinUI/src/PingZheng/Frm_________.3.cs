@@ -975,6 +975,7 @@ namespace BELROREN.WinUI.PingZheng
                 frm.fn外部填制凭证(ds);
                 frm.ShowInTaskbar = false;
                 frm.ShowDialog(this);
+                frm.Dispose();
                 #endregion
             }
             catch (Exception ex)

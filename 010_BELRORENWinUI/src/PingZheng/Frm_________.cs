@@ -900,6 +900,7 @@ namespace BELROREN.WinUI.PingZheng
 				// The voucher is only passed to the fill-in form here; it is shown modally for the
 				// user to finish.
 				frm填制凭证.ShowDialog(this);
+				frm填制凭证.Dispose();
 			}
 			catch (Exception ex)
 			{
