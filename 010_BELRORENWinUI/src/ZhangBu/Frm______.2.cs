@@ -262,7 +262,7 @@ namespace BELROREN.WinUI.ZhangBu
                     // start account.
                     ar.AppendParameter("Report查询科目", _开始科目);
                     ar.AppendParameter("Report打印日期", System.DateTime.Now.ToShortDateString());
-                    ar.AppendParameter("Report报表名称", "现金日记账");
+                    ar.AppendParameter("Report报表名称", "明细账");
                     ar.Preview(this);
                 }
                 else
@@ -296,7 +296,7 @@ namespace BELROREN.WinUI.ZhangBu
                     ar.AppendParameter("Report查询月份", _开始年月.Year.ToString() + "." + _开始年月.Month.ToString() + "-" + _结束年月.Year.ToString() + "." + _结束年月.Month.ToString());
                     ar.AppendParameter("Report查询科目", _开始科目);
                     ar.AppendParameter("Report打印日期", System.DateTime.Now.ToShortDateString());
-                    ar.AppendParameter("Report报表名称", "现金日记账");
+                    ar.AppendParameter("Report报表名称", "明细账");
                     ar.Print(this);
                 }
                 else

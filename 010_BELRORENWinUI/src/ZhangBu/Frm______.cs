@@ -192,6 +192,10 @@ namespace BELROREN.WinUI.ZhangBu
                             // include-unposted flag.
                             this._dataset = dacw.fn日记账(true, this.frm.开始年, true, this.frm.结束年, true, this.frm.开始月, true, this.frm.结束月, this.frm.开始科目 != string.Empty, this.frm.开始科目编码, this.frm.结束科目 != string.Empty, this.frm.结束科目编码, this.frm.是否包含未记账, this.frm.是否包含未记账);
                         }
+                        // The queried period and start account, for the report.
+                        this._开始年月 = this.frm.设置开始年月;
+                        this._结束年月 = this.frm.设置结束年月;
+                        this._开始科目 = this.frm.开始科目;
                         // Columns are generated only on the first load. Later loads keep the
                         // existing columns and their format settings.
                         if (this.grid日记账.ColumnCount == 0)

@@ -248,6 +248,12 @@ namespace BELROREN.WinUI.ZhangBu
                         // filtered.
                         _ds凭证汇总 = dao.fn凭证汇总(true, frm.按年查询, true, frm.按月查询, frm.按凭证类别查询 == string.Empty ? false : true, frm.按凭证类别编码查询, frm.按汇总级别查询 == string.Empty ? false : true,frm.按汇总级别查询 == string.Empty ?0:int.Parse(frm.按汇总级别查询), frm.按开始编号查询 == string.Empty ? false : true, frm.按开始编号查询, frm.按结束编号查询 == string.Empty ? false : true, frm.按结束编号查询, frm.按序号查询 == string.Empty ? 0 : int.Parse(frm.按序号查询));
                     }
+                    // The conditions of this query, for the report.
+                    _年月 = new DateTime(frm.按年查询, frm.按月查询, 1);
+                    _凭证类别 = frm.按凭证类别查询;
+                    _开始编号 = frm.按开始编号查询;
+                    _结束编号 = frm.按结束编号查询;
+                    _序号 = frm.按序号查询;
 
                     //* 开始Decimal类型判空 *//
                     Decimal sum_借方金额 = new Decimal(0);
@@ -309,15 +315,14 @@ namespace BELROREN.WinUI.ZhangBu
                     // The report file is loaded at run time from Reports\CW under the startup
                     // directory.
                     rep.ReportPath = Application.StartupPath + @"\Reports\CW\rpt科目汇总表.rdlc";
-                    // _年月 is set once at initialisation, not from the year and month chosen in the
-                    // dialog; month 7 of year Y prints as "Y年7期".
+                    // _年月 is the year and month of the last query; month 7 of year Y prints as "Y年7期".
                     rep.AppendParameter("Report年期", _年月.Year.ToString() + "年" + _年月.Month.ToString() + "期");
                     rep.AppendParameter("Report企业名称", AppInfo.EnterpriseName);
                     rep.AppendParameter("Report打印日期", DateTime.Now.ToLongDateString());
                     rep.AppendParameter("Report报表名称", "科目汇总表");
                     rep.AppendParameter("Report制表", AppInfo.CurrentLoginName.ToString());
-                    // These four parameters come from this form's fields, not from the dialog's
-                    // current values.
+                    // These four parameters come from the last query, not from the dialog's current
+                    // values.
                     rep.AppendParameter("Report开始号", _开始编号);
                     rep.AppendParameter("Report结束号", _结束编号);
                     rep.AppendParameter("Report序号", _序号);
@@ -361,8 +366,7 @@ namespace BELROREN.WinUI.ZhangBu
                     rep.AppendParameter("Report结束号", _结束编号);
                     rep.AppendParameter("Report序号", _序号);
                     rep.AppendParameter("Report凭证类别", _凭证类别);
-                    // Print builds the same report as preview and shows it through Preview.
-                    rep.Preview(this);
+                    rep.Print(this);
                 }
                 else
                 {

@@ -101,9 +101,9 @@ namespace BELROREN.WinUI.ZhangBu
                     {
                         select科目.结束科目 = "0";
                     }
+                    return;
                 }
-                // Criteria are copied back even when the dialog was cancelled, so they show what
-                // the dialog holds now, not what was last queried.
+                // Criteria of the accepted query, for the drill-down.
                 date开始年月 = frm.开始年月;
                 date结束年月 = frm.结束年月;
                 str开始科目 = frm.按开始科目查询;
@@ -174,7 +174,7 @@ namespace BELROREN.WinUI.ZhangBu
                     report.ReportPath = Application.StartupPath + "\\Reports\\CW\\rpt余额表.rdlc";
                     report.AppendParameter("Report企业名称", AppInfo.EnterpriseName);
                     report.AppendParameter("Report报表名称", "余额表");
-                    report.AppendParameter("Report打印人", "打印人");
+                    report.AppendParameter("Report打印人", AppInfo.CurrentLoginName);
                     report.AppendParameter("Report打印日期", DateTime.Now.ToShortDateString());
                     report.Preview(this);
                 }
@@ -201,7 +201,7 @@ namespace BELROREN.WinUI.ZhangBu
                     report.ReportPath = Application.StartupPath + "\\Reports\\CW\\rpt余额表.rdlc";
                     report.AppendParameter("Report企业名称", AppInfo.EnterpriseName);
                     report.AppendParameter("Report报表名称", "余额表");
-                    report.AppendParameter("Report打印人", "打印人");
+                    report.AppendParameter("Report打印人", AppInfo.CurrentLoginName);
                     report.AppendParameter("Report打印日期", DateTime.Now.ToShortDateString());
                     report.Print(this);
                 }
