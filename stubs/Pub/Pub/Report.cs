@@ -47,15 +47,22 @@ namespace Pub.PrinterEx.RdlcReport
                 foreach (var source in _sources)
                 {
                     page = new TabPage(source.Key);
-                    page.Controls.Add(new DataGridView
+                    DataGridView grid = new DataGridView
                     {
                         Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, DataSource = source.Value,
                         AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells,
-                    });
+                    };
+                    // Mono sizes the columns of a grid on a hidden page to nothing: again once the page shows.
+                    page.VisibleChanged += (s, e) => grid.AutoResizeColumns();
+                    page.Controls.Add(grid);
                     tabs.TabPages.Add(page);
                 }
                 ToolStrip bar = new ToolStrip();
-                bar.Items.Add("打印", null, (s, e) => Print(form));
+                bar.Items.Add("打印", null, (s, e) =>
+                {
+                    try { Print(form); }
+                    catch (Exception ex) { ExceptionPolicy.ShowMessage(form, "打印", ex); }
+                });
                 bar.Items.Add("关闭", null, (s, e) => form.Close());
                 form.Controls.Add(tabs);
                 form.Controls.Add(bar);
