@@ -10,7 +10,7 @@ using BELROREN.Common;
 namespace BELROREN.WinUI
 {
     /// <summary>
-    /// 主窗口：菜单按组（基础设置、凭证）打开各功能窗口，窗口在主窗口内打开，同一功能只开一个。
+    /// 主窗口：菜单按组（基础设置、凭证、账簿）打开各功能窗口，窗口在主窗口内打开，同一功能只开一个。
     /// </summary>
     public class Frm主窗口 : Form
     {
@@ -42,10 +42,17 @@ namespace BELROREN.WinUI
             mnu凭证.DropDownItems.Add(fn菜单("撤销记账", () => new Frm凭证撤销记账()));
             mnu凭证.DropDownItems.Add(fn菜单("月末结账", () => new Frm月末结账()));
             mnu凭证.DropDownItems.Add(fn菜单("记账凭单", () => new Frm记账凭单_列表()));
+            ToolStripMenuItem mnu账簿 = new ToolStripMenuItem("账簿(&Z)");
+            mnu账簿.DropDownItems.Add(fn菜单("余额表", () => new ZhangBu.Frm余额表_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("凭证汇总", () => new ZhangBu.Frm凭证汇总_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("项目余额表", () => new Zhangbu.Frm项目余额表_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("日记账", () => new ZhangBu.Frm日记账_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("明细账", () => new ZhangBu.Frm明细账_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("项目辅助账", () => new Zhangbu.Frm项目辅助账_列表()));
             ToolStripMenuItem mnu窗口 = new ToolStripMenuItem("窗口(&W)");
             ToolStripMenuItem mnu退出 = new ToolStripMenuItem("退出(&X)");
             mnu退出.Click += (s, e) => this.Close();
-            menu主菜单.Items.AddRange(new ToolStripItem[] { mnu设置, mnu凭证, mnu窗口, mnu退出 });
+            menu主菜单.Items.AddRange(new ToolStripItem[] { mnu设置, mnu凭证, mnu账簿, mnu窗口, mnu退出 });
             menu主菜单.MdiWindowListItem = mnu窗口;
             bar状态.Items.Add(lab状态);
 
