@@ -34,6 +34,9 @@ namespace BELROREN.Tests
 
         public void Dispose()
         {
+            // Mono's WCF client channel leaves an ambient transaction on this thread, which the runner goes on with:
+            // cleared, or the database tests after this one would run inside it.
+            System.Transactions.Transaction.Current = null;
             Directory.Delete(_folder, true);
             if (Directory.Exists("Storage")) Directory.Delete("Storage", true);
         }
