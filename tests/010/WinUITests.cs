@@ -18,7 +18,7 @@ namespace BELROREN.Tests
     // The accounting program's setup jobs, through its forms as the main menu opens them (under Xvfb: scripts/test.sh
     // starts one where there is no display) on the accounting database that scripts/test.sh reloads. Each modal dialog
     // or message box a form opens is answered by the handler the test gives, when the program goes idle.
-    public class WinUITests
+    public partial class WinUITests
     {
         public WinUITests()
         {

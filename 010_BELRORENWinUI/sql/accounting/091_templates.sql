@@ -59,3 +59,8 @@ INSERT INTO CW凭证模板明细 (ID, 模板ID, 类别, 序号, 摘要, 科目�
     (309, 3, '1', 9, '实发工资', '100201', '工商银行', NULL, 1, '贷', NULL, '1-5 与 8 之和'),
     (310, 3, '1', 10, '计提福利费', '221102', '福利费', NULL, 1, '贷', NULL, NULL),
     (311, 3, '1', 11, '计提工会经费', '221103', '工会经费', NULL, 1, '贷', NULL, NULL);
+
+-- Account rules the voucher entry checks: cash and bank may not go below zero; an employee loan is kept per
+-- loan (project) and person, is repaid only against an earlier loan and stays within the loan's limit (限额).
+UPDATE CW会计科目 SET 限制余额 = true, 余额下限 = 0 WHERE 科目编码 IN ('1001', '100201', '100202');
+UPDATE CW会计科目 SET 账户匹配 = true, 逐笔对应 = true, 金额限制 = true WHERE 科目编码 = '122101';

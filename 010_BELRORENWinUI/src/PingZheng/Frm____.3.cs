@@ -682,7 +682,90 @@ namespace BELROREN.WinUI.PingZheng
             {
                 return "借贷不平衡：\r\n    借方合计 " + d借方.ToString("#,##0.00") + "，贷方合计 " + d贷方.ToString("#,##0.00") + "！";
             }
-            return fn效验凭证类别(row.凭证类别, lines);
+            string str错误 = fn效验凭证类别(row.凭证类别, lines);
+            return str错误 != string.Empty ? str错误 : fn效验余额(lines, row.凭证ID);
+        }
+
+        /// <summary>
+        /// 余额检查（其他凭证加上本凭证）：限制余额的科目不低于余额下限；账户匹配的科目按项目、员工不为负；
+        /// 逐笔对应的科目冲减时要有对应方向的记录；金额限制的科目上，项目的借方减贷方不超过项目限额
+        /// </summary>
+        private string fn效验余额(DataRow[] lines, int n凭证ID)
+        {
+            using (daCW凭证 da = new daCW凭证())
+            {
+                foreach (DataRow line in lines)
+                {
+                    string str科目 = line["科目编码"].ToString();
+                    string str科目名称 = "科目“" + line["科目名称"] + "”：\r\n    ";
+                    bool b项目 = line["项目ID"] != DBNull.Value;
+                    bool b员工 = line["员工ID"] != DBNull.Value;
+                    int n项目ID = b项目 ? Convert.ToInt32(line["项目ID"]) : 0;
+                    int n员工ID = b员工 ? Convert.ToInt32(line["员工ID"]) : 0;
+                    if (fn是否(line, "限制余额"))
+                    {
+                        DataTable dt = da.fn查询单笔余额(true, str科目, true, n凭证ID, false, 0).Tables[0];
+                        decimal d余额 = (dt.Rows.Count == 0 ? 0 : ConvertEx.ToDecimal(dt.Rows[0]["余额"]))
+                            + fn本凭证发生(lines, line, l => l["科目编码"].ToString().StartsWith(str科目));
+                        if (d余额 < ConvertEx.ToDecimal(line["余额下限"]))
+                        {
+                            return str科目名称 + "保存后余额 " + d余额.ToString("#,##0.00") + " 低于余额下限 " + ConvertEx.ToDecimal(line["余额下限"]).ToString("#,##0.00") + "！";
+                        }
+                    }
+                    if (fn是否(line, "账户匹配"))
+                    {
+                        DataTable dt = da.fn查询一一对应余额(true, str科目, b项目, n项目ID, b员工, n员工ID, true, n凭证ID).Tables[0];
+                        decimal d余额 = (dt.Rows.Count == 0 ? 0 : ConvertEx.ToDecimal(dt.Rows[0]["余额"]))
+                            + fn本凭证发生(lines, line, l => l["科目编码"].ToString() == str科目 && l["项目ID"].Equals(line["项目ID"]) && l["员工ID"].Equals(line["员工ID"]));
+                        if (d余额 < 0)
+                        {
+                            return str科目名称 + "项目“" + line["项目名称"] + "”保存后余额为 " + d余额.ToString("#,##0.00") + "，余额不足！";
+                        }
+                    }
+                    if (fn是否(line, "逐笔对应") && fn本凭证发生(new DataRow[] { line }, line, l => true) < 0)
+                    {
+                        string str方向 = line["余额方向"].ToString() == "贷" ? "贷" : "借";
+                        DataTable dt = da.fnPCW是否存在借贷(true, str科目, b项目, n项目ID, b员工, n员工ID).Tables[0];
+                        if (dt.Rows.Count == 0 || ConvertEx.ToInt32(dt.Rows[0][str方向 + "方笔数"]) == 0)
+                        {
+                            return str科目名称 + "项目“" + line["项目名称"] + "”没有可以对应冲减的" + str方向 + "方记录！";
+                        }
+                    }
+                    if (fn是否(line, "金额限制") && b项目)
+                    {
+                        decimal d限额 = da.fn根据项目ID获取限额(n项目ID);
+                        DataTable dt = da.fn查询单项目余额(true, n项目ID, true, n凭证ID).Tables[0];
+                        decimal d余额 = (dt.Rows.Count == 0 ? 0 : ConvertEx.ToDecimal(dt.Rows[0]["余额"]));
+                        foreach (DataRow l in lines)
+                        {
+                            if (l["项目ID"].Equals(line["项目ID"])) d余额 += ConvertEx.ToDecimal(l["借方"]) - ConvertEx.ToDecimal(l["贷方"]);
+                        }
+                        if (d限额 > 0 && d余额 > d限额)
+                        {
+                            return "项目“" + line["项目名称"] + "”：\r\n    保存后金额 " + d余额.ToString("#,##0.00") + " 超过限额 " + d限额.ToString("#,##0.00") + "！";
+                        }
+                    }
+                }
+            }
+            return string.Empty;
+        }
+
+        private static bool fn是否(DataRow line, string str列)
+        {
+            return line[str列] != DBNull.Value && Convert.ToBoolean(line[str列]);
+        }
+
+        /// <summary>
+        /// 本凭证中符合条件的行，按 line 所在科目的余额方向计的发生额（借方科目为借减贷，贷方科目为贷减借）
+        /// </summary>
+        private static decimal fn本凭证发生(DataRow[] lines, DataRow line, Func<DataRow, bool> match)
+        {
+            decimal d = 0;
+            foreach (DataRow l in lines)
+            {
+                if (match(l)) d += ConvertEx.ToDecimal(l["借方"]) - ConvertEx.ToDecimal(l["贷方"]);
+            }
+            return line["余额方向"].ToString() == "贷" ? -d : d;
         }
 
         /// <summary>
