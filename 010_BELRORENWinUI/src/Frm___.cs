@@ -5,11 +5,12 @@ using Pub;
 using Pub.WinForm;
 using ErpPub.Sys;
 using BELROREN.WinUI.PingZheng;
+using BELROREN.Common;
 
 namespace BELROREN.WinUI
 {
     /// <summary>
-    /// 主窗口：菜单按组（基础设置、凭证）打开各功能窗口，窗口在主窗口内打开，同一功能只开一个。
+    /// 主窗口：菜单按组（基础设置、凭证、账簿）打开各功能窗口，窗口在主窗口内打开，同一功能只开一个。
     /// </summary>
     public class Frm主窗口 : Form
     {
@@ -29,13 +30,29 @@ namespace BELROREN.WinUI
             mnu设置.DropDownItems.Add(fn菜单("凭证类别", () => new Frm凭证类别_列表()));
             mnu设置.DropDownItems.Add(fn菜单("会计期间", () => new Frm会计期间()));
             ToolStripMenuItem mnu凭证 = new ToolStripMenuItem("凭证(&P)");
+            mnu凭证.DropDownItems.Add(fn菜单("填制凭证", () => new Frm填制凭证(enm凭证窗体状态.添加)));
+            ToolStripMenuItem mnu常用凭证 = new ToolStripMenuItem("常用凭证");
+            mnu常用凭证.DropDownItems.Add(fn菜单("发放工资", () => new Frm常用凭证_发放工资()));
+            mnu常用凭证.DropDownItems.Add(fn菜单("交学杂费", () => new Frm常用凭证_交学杂费()));
+            mnu常用凭证.DropDownItems.Add(fn菜单("科研划拨", () => new Frm常用凭证_科研划拨()));
+            mnu凭证.DropDownItems.Add(mnu常用凭证);
+            // 审核：对话框依次显示未审核的凭证（填制凭证的窗口可以同时开着）。
+            mnu凭证.DropDownItems.Add("审核凭证", null, (s, e) => { using (Frm填制凭证 frm = new Frm填制凭证(enm凭证窗体状态.审批)) frm.ShowDialog(this); });
+            mnu凭证.DropDownItems.Add(fn菜单("凭证记账", () => new Frm凭证记账()));
             mnu凭证.DropDownItems.Add(fn菜单("撤销记账", () => new Frm凭证撤销记账()));
             mnu凭证.DropDownItems.Add(fn菜单("月末结账", () => new Frm月末结账()));
             mnu凭证.DropDownItems.Add(fn菜单("记账凭单", () => new Frm记账凭单_列表()));
+            ToolStripMenuItem mnu账簿 = new ToolStripMenuItem("账簿(&Z)");
+            mnu账簿.DropDownItems.Add(fn菜单("余额表", () => new ZhangBu.Frm余额表_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("凭证汇总", () => new ZhangBu.Frm凭证汇总_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("项目余额表", () => new Zhangbu.Frm项目余额表_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("日记账", () => new ZhangBu.Frm日记账_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("明细账", () => new ZhangBu.Frm明细账_列表()));
+            mnu账簿.DropDownItems.Add(fn菜单("项目辅助账", () => new Zhangbu.Frm项目辅助账_列表()));
             ToolStripMenuItem mnu窗口 = new ToolStripMenuItem("窗口(&W)");
             ToolStripMenuItem mnu退出 = new ToolStripMenuItem("退出(&X)");
             mnu退出.Click += (s, e) => this.Close();
-            menu主菜单.Items.AddRange(new ToolStripItem[] { mnu设置, mnu凭证, mnu窗口, mnu退出 });
+            menu主菜单.Items.AddRange(new ToolStripItem[] { mnu设置, mnu凭证, mnu账簿, mnu窗口, mnu退出 });
             menu主菜单.MdiWindowListItem = mnu窗口;
             bar状态.Items.Add(lab状态);
 
