@@ -608,6 +608,8 @@ namespace BELROREN.WinUI.PingZheng
                 line["科目类别"] = frm.SelectedRow["科目编码"].ToString().Substring(0, 1);
                 line.EndEdit();
             }
+            // The grid keeps the keyboard once the picker has closed.
+            this.grid凭证明细.Focus();
         }
 
         /// <summary>
@@ -626,6 +628,8 @@ namespace BELROREN.WinUI.PingZheng
                 line["项目名称"] = frm.SelectedRow["项目名称"];
                 line.EndEdit();
             }
+            // The grid keeps the keyboard once the picker has closed.
+            this.grid凭证明细.Focus();
         }
 
         /// <summary>
