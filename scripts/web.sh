@@ -35,8 +35,9 @@ case "$1" in
     stop
     mkdir -p "$RUN/logs" "$RUN/crawler/EventLog/BF/CrawlerSystem"
     # The crawler console in a folder of its own (its storage, indexes and METS transform), its commands on a pipe
-    # that stays open, and Mono's local event log with the source it writes to.
+    # that stays open, Mono's local event log with the source it writes to, and the screenshot tool it starts by name.
     cp -r 003_BELRORENCrawlerLibrary/src/Transforms "$RUN/crawler/"
+    cp "$(dirname "$CRAWLER")/SiteShoter.exe" "$RUN/crawler/"
     [ -p "$RUN/crawler/commands" ] || mkfifo "$RUN/crawler/commands"
     cd "$RUN/crawler"
     MONO_EVENTLOG_TYPE=local:$RUN/crawler/EventLog nohup mono "$CRAWLER" <>commands >"$RUN/logs/crawler.log" 2>&1 &

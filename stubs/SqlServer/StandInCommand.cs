@@ -58,16 +58,25 @@ namespace SqlServerStandIn
 
         public override int ExecuteNonQuery()
         {
-            using (var command = ToNpgsql())
+            try
             {
-                if (CommandType != CommandType.StoredProcedure) return command.ExecuteNonQuery();
-                var result = Parameters.Cast<SqlParameter>().FirstOrDefault(p => p.Direction == ParameterDirection.ReturnValue);
-                using (var reader = command.ExecuteReader())
+                using (var command = ToNpgsql())
                 {
-                    object value = reader.Read() ? reader.GetValue(0) : DBNull.Value;
-                    if (result != null) result.Value = value;
+                    if (CommandType != CommandType.StoredProcedure) return command.ExecuteNonQuery();
+                    var result = Parameters.Cast<SqlParameter>().FirstOrDefault(p => p.Direction == ParameterDirection.ReturnValue);
+                    using (var reader = command.ExecuteReader())
+                    {
+                        object value = reader.Read() ? reader.GetValue(0) : DBNull.Value;
+                        if (result != null) result.Value = value;
+                    }
+                    return -1;
                 }
-                return -1;
+            }
+            catch (PostgresException e) when (e.SqlState == "P0001")
+            {
+                // What a procedure raised (RAISE EXCEPTION) reaches the caller as SQL Server's RAISERROR would, the
+                // text alone: Npgsql's message puts the SQLSTATE in front of it.
+                throw new DataException(e.MessageText, e);
             }
         }
 

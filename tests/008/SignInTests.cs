@@ -1,6 +1,8 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
+using System.Transactions;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Security;
@@ -18,7 +20,7 @@ namespace BELROREN.Tests
         const string Salt = "AAECAwQFBgcICQoLDA0ODw==";
 
         const string Remove = "DELETE FROM aspnet_Membership WHERE UserId IN (SELECT UserId FROM aspnet_Users WHERE UserName LIKE 'test-%'); " +
-            "DELETE FROM aspnet_Users WHERE UserName LIKE 'test-%'";
+            "DELETE FROM aspnet_Users WHERE UserName LIKE 'test-%'; DELETE FROM ServiceApis WHERE Name = 'test-api'";
 
         public SignInTests()
         {
@@ -97,6 +99,25 @@ namespace BELROREN.Tests
                 Assert.IsType<ViewResult>(SignIn("test-approved", "secret"));
             });
             Assert.True((bool)Run("SELECT IsLockedOut FROM aspnet_Membership m JOIN aspnet_Users u ON u.UserId = m.UserId WHERE u.UserName = 'test-approved'"));
+        }
+
+        // Under Mono a service client's channel opens a transaction on the thread (Unkown/Delete makes a client of the
+        // user's service and no call): what the web reads afterwards must still see what others committed meanwhile.
+        [Fact]
+        public void ASignInAfterAServiceClientSeesAUserAddedMeanwhile()
+        {
+            Run("INSERT INTO ServiceApis (Name, Uri, CreatedDate, ModifiedDate) VALUES ('test-api', 'http://127.0.0.1:9/CrawlerSystem', LOCALTIMESTAMP, LOCALTIMESTAMP); " +
+                "UPDATE aspnet_Membership SET ServiceApiId = (SELECT Id FROM ServiceApis WHERE Name = 'test-api') " +
+                "WHERE UserId = (SELECT UserId FROM aspnet_Users WHERE UserName = 'test-approved')");
+            Assert.Equal("RedirectToRouteResult ViewResult RedirectResult none", WebHost.Run(_ =>
+            {
+                var deleted = WebRequest.Controller<UnkownController>("/Unkown/Delete", "", "test-approved").Delete(1, new FormCollection());
+                var before = SignIn("test-later", "secret");
+                Task.Run(() => AddUser("test-later", true, false)).Wait();
+                var after = SignIn("test-later", "secret");
+                return deleted.GetType().Name + " " + before.GetType().Name + " " + after.GetType().Name + " " +
+                    (Transaction.Current == null ? "none" : Transaction.Current.IsolationLevel.ToString());
+            }, null));
         }
     }
 }

@@ -63,6 +63,45 @@ namespace BELROREN.Tests
             Assert.Equal(5, row["序号"]);
         }
 
+        // The detail editor's 取消 after a save its field rules refused (the blank row that a save leaves for the next
+        // category): no row is added, and the editor closes.
+        [Fact]
+        public void ARefusedSaveAddsNoRowAndCancelClosesTheEditor()
+        {
+            Frm凭证类别_列表 list = new Frm凭证类别_列表();
+            bool closed = false;
+            Answer(list, frm =>
+            {
+                if (frm is Frm凭证类别_查询条件) Click(frm, "btn确定");
+                else if (frm is Frm凭证类别)
+                {
+                    Field<TextBox>(frm, "txt凭证类别编码").Text = "T8";
+                    Field<TextBox>(frm, "txt凭证类别名称").Text = "转账";
+                    Pub.WinForm.DataSelector limit = Field<Pub.WinForm.DataSelector>(frm, "dst凭证限制类别");
+                    limit.Text = "无限制";
+                    limit.ValueText = "1";
+                    Tool(frm, "dts凭证类别管理", "tool保存");
+                    Tool(frm, "dts凭证类别管理", "tool保存");
+                    Tool(frm, "dts凭证类别管理", "tool取消");
+                    // Left open, the editor's modal loop would never end: the test closes it so as to fail.
+                    frm.BeginInvoke((Action)(() =>
+                    {
+                        closed = !frm.Visible;
+                        if (!closed) frm.DialogResult = DialogResult.Cancel;
+                    }));
+                }
+                else Click(frm, DialogResult.OK);
+            }, () =>
+            {
+                DataCW凭证类别 ds = Field<DataCW凭证类别>(list, "dataCW凭证类别");
+                int before = ds.CW凭证类别.Rows.Count;
+                Tool(list, "dts凭证类别列表", "tool添加");
+                Assert.True(closed);
+                Assert.Equal(before + 1, ds.CW凭证类别.Rows.Count);
+                Assert.DoesNotContain(ds.CW凭证类别.Rows.Cast<DataRow>(), r => r.IsNull("类别编码"));
+            });
+        }
+
         [Fact]
         public void YearOfPeriodsIsAddedAndThePreviousYearRealigned()
         {
@@ -122,7 +161,7 @@ namespace BELROREN.Tests
         }
 
         [Fact]
-        public void ProcedureRefusalsComeBackAsErrors()
+        public void ProcedureRefusalsComeBackAsTheirText()
         {
             int year = Para.fn获取当前年();
             OpenPeriod(year, 6);
@@ -130,10 +169,10 @@ namespace BELROREN.Tests
             {
                 // RunSQLProcedure: only the open period can be closed.
                 Exception closing = Assert.ThrowsAny<Exception>(() => da.fn月末结账(year, 5, "admin"));
-                Assert.Contains("只能结当前会计期间", closing.Message);
+                Assert.StartsWith("只能结当前会计期间", closing.Message);
                 // EXEC dbo.PCW反记账 (ExecuteSql): not past the open period.
                 Exception reversing = Assert.ThrowsAny<Exception>(() => da.fn撤消凭证记帐(year, 7, "admin"));
-                Assert.Contains("在当前会计期间", reversing.Message);
+                Assert.Matches(@"^\d+年7月在当前会计期间", reversing.Message);
             }
             Assert.Equal(6, Para.fn获取当前期());
         }

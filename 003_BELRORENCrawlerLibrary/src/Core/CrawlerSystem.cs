@@ -2471,7 +2471,7 @@ namespace BELROREN.Crawler.Library.Core
             result.StatusItems.Add(new SystemStatusItem() { Name = "Threads" , Value = System.Diagnostics.Process.GetCurrentProcess().Threads.Count.ToString()});
             result.StatusItems.Add(new SystemStatusItem() { Name = "Total Processor Time", Value = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime.ToString() });
             result.StatusItems.Add(new SystemStatusItem() { Name = "Processor Count", Value = System.Environment.ProcessorCount.ToString() });
-            result.StatusItems.Add(new SystemStatusItem() { Name = "Uptime", Value = new TimeSpan(System.Environment.TickCount).ToString() });
+            result.StatusItems.Add(new SystemStatusItem() { Name = "Uptime", Value = TimeSpan.FromMilliseconds(System.Environment.TickCount).ToString() });
             result.StatusItems.Add(new SystemStatusItem() { Name = "Machine Name", Value = System.Environment.MachineName});
             result.StatusItems.Add(new SystemStatusItem() { Name = "Process Name", Value = System.Diagnostics.Process.GetCurrentProcess().ProcessName });
             result.StatusItems.Add(new SystemStatusItem() { Name = "Unknowns", Value = _hostStorage.GetUnknowns().Count().ToString()});

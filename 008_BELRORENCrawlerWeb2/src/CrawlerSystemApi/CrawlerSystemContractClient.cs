@@ -34,15 +34,17 @@ namespace BELROREN.CrawlerWeb2.CrawlerSystemApi
         public UserInfo User { get; set; }
 
         /// <summary>
-        /// Mono's WCF client leaves an ambient transaction on the calling thread that nothing completes; the database
-        /// work after a call (and, the thread being pooled, of later requests) would run in it, never committed.
+        /// Mono's WSHttpBinding opens its channel factory (at the client's first channel: a call, or the closing of a
+        /// client that made none) in a transaction scope that it never ends, which stays on the thread as the ambient
+        /// transaction: the web's database work after it (and, the thread being pooled, of later requests) would run in
+        /// it, never committed. The thread keeps the transaction it had.
         /// </summary>
-        private static T Call<T>(System.Func<T> call)
+        protected override ICrawlerSystemContract CreateChannel()
         {
             var ambient = Transaction.Current;
             try
             {
-                return call();
+                return base.CreateChannel();
             }
             finally
             {
@@ -50,32 +52,32 @@ namespace BELROREN.CrawlerWeb2.CrawlerSystemApi
             }
         }
 
-        public string Version() { return Call(() => Channel.Version()); }
-        public UriState[] AddWatchPoints(UserInfo userInfo, string[] watchPoints, string[] tags) { return Call(() => Channel.AddWatchPoints(userInfo, watchPoints, tags)); }
-        public SystemHostDescription[] GetHosts(UserInfo userInfo, string filter, int pageSize, int pageId) { return Call(() => Channel.GetHosts(userInfo, filter, pageSize, pageId)); }
-        public WatchPointDescription[] GetWatchPoints(UserInfo userInfo, int hostId) { return Call(() => Channel.GetWatchPoints(userInfo, hostId)); }
-        public void UpdateWatchPoints(UserInfo userInfo, WatchPointDescription watchPointDescription) { Call(() => { Channel.UpdateWatchPoints(userInfo, watchPointDescription); return 0; }); }
-        public bool DeleteWatchPoint(UserInfo userInfo, int watchpointId) { return Call(() => Channel.DeleteWatchPoint(userInfo, watchpointId)); }
-        public SystemHostDescription UpdateHost(UserInfo userInfo, SystemHostDescription hostDescription) { return Call(() => Channel.UpdateHost(userInfo, hostDescription)); }
-        public bool DeleteHost(UserInfo userInfo, int hostId) { return Call(() => Channel.DeleteHost(userInfo, hostId)); }
-        public WatchPointDescription GetWatchPoint(UserInfo userInfo, int watchpointId) { return Call(() => Channel.GetWatchPoint(userInfo, watchpointId)); }
-        public BlogEntity GetEntity(UserInfo userInfo, int entityId) { return Call(() => Channel.GetEntity(userInfo, entityId)); }
-        public BlogEntity[] GetEntities(UserInfo userInfo, int watchPointId, int takeCount) { return Call(() => Channel.GetEntities(userInfo, watchPointId, takeCount)); }
-        public BlogEntity[] GetLatestEntities(UserInfo userInfo, int takeCount) { return Call(() => Channel.GetLatestEntities(userInfo, takeCount)); }
-        public BlogSearchResponse SearchEntities(UserInfo userInfo, SearchRequest request) { return Call(() => Channel.SearchEntities(userInfo, request)); }
-        public WatchpointSearchResponse SearchWatchPoints(UserInfo userInfo, SearchRequest request) { return Call(() => Channel.SearchWatchPoints(userInfo, request)); }
-        public HostSearchResponse SearchHosts(UserInfo userInfo, SearchRequest request) { return Call(() => Channel.SearchHosts(userInfo, request)); }
-        public LogSearchResponse SearchLogs(UserInfo userInfo, SearchRequest request) { return Call(() => Channel.SearchLogs(userInfo, request)); }
-        public WatchPointDescription UpdateWatchPoint(UserInfo userInfo, WatchPointDescription watchpoint) { return Call(() => Channel.UpdateWatchPoint(userInfo, watchpoint)); }
-        public StorageInfo GetDocumentStorage(UserInfo userInfo, int documentId) { return Call(() => Channel.GetDocumentStorage(userInfo, documentId)); }
-        public byte[] GetDocument(UserInfo userInfo, int documentId, string filename) { return Call(() => Channel.GetDocument(userInfo, documentId, filename)); }
-        public SystemHostDescription CreateHost(UserInfo userInfo, string hostname) { return Call(() => Channel.CreateHost(userInfo, hostname)); }
-        public MetsDocment GetMetsDocument(UserInfo userInfo, int entityId) { return Call(() => Channel.GetMetsDocument(userInfo, entityId)); }
-        public SystemStatus GetStatus(UserInfo userInfo) { return Call(() => Channel.GetStatus(userInfo)); }
-        public void ResetWatchPointById(UserInfo userInfo, int id, bool reCreateRules) { Call(() => { Channel.ResetWatchPointById(userInfo, id, reCreateRules); return 0; }); }
-        public void ResetEntityById(UserInfo userInfo, int id) { Call(() => { Channel.ResetEntityById(userInfo, id); return 0; }); }
-        public UriStateSearchResponse SearchUriState(UserInfo userInfo, SearchRequest request) { return Call(() => Channel.SearchUriState(userInfo, request)); }
-        public UriState GetUriState(UserInfo userInfo, string fromUri) { return Call(() => Channel.GetUriState(userInfo, fromUri)); }
+        public string Version() { return Channel.Version(); }
+        public UriState[] AddWatchPoints(UserInfo userInfo, string[] watchPoints, string[] tags) { return Channel.AddWatchPoints(userInfo, watchPoints, tags); }
+        public SystemHostDescription[] GetHosts(UserInfo userInfo, string filter, int pageSize, int pageId) { return Channel.GetHosts(userInfo, filter, pageSize, pageId); }
+        public WatchPointDescription[] GetWatchPoints(UserInfo userInfo, int hostId) { return Channel.GetWatchPoints(userInfo, hostId); }
+        public void UpdateWatchPoints(UserInfo userInfo, WatchPointDescription watchPointDescription) { Channel.UpdateWatchPoints(userInfo, watchPointDescription); }
+        public bool DeleteWatchPoint(UserInfo userInfo, int watchpointId) { return Channel.DeleteWatchPoint(userInfo, watchpointId); }
+        public SystemHostDescription UpdateHost(UserInfo userInfo, SystemHostDescription hostDescription) { return Channel.UpdateHost(userInfo, hostDescription); }
+        public bool DeleteHost(UserInfo userInfo, int hostId) { return Channel.DeleteHost(userInfo, hostId); }
+        public WatchPointDescription GetWatchPoint(UserInfo userInfo, int watchpointId) { return Channel.GetWatchPoint(userInfo, watchpointId); }
+        public BlogEntity GetEntity(UserInfo userInfo, int entityId) { return Channel.GetEntity(userInfo, entityId); }
+        public BlogEntity[] GetEntities(UserInfo userInfo, int watchPointId, int takeCount) { return Channel.GetEntities(userInfo, watchPointId, takeCount); }
+        public BlogEntity[] GetLatestEntities(UserInfo userInfo, int takeCount) { return Channel.GetLatestEntities(userInfo, takeCount); }
+        public BlogSearchResponse SearchEntities(UserInfo userInfo, SearchRequest request) { return Channel.SearchEntities(userInfo, request); }
+        public WatchpointSearchResponse SearchWatchPoints(UserInfo userInfo, SearchRequest request) { return Channel.SearchWatchPoints(userInfo, request); }
+        public HostSearchResponse SearchHosts(UserInfo userInfo, SearchRequest request) { return Channel.SearchHosts(userInfo, request); }
+        public LogSearchResponse SearchLogs(UserInfo userInfo, SearchRequest request) { return Channel.SearchLogs(userInfo, request); }
+        public WatchPointDescription UpdateWatchPoint(UserInfo userInfo, WatchPointDescription watchpoint) { return Channel.UpdateWatchPoint(userInfo, watchpoint); }
+        public StorageInfo GetDocumentStorage(UserInfo userInfo, int documentId) { return Channel.GetDocumentStorage(userInfo, documentId); }
+        public byte[] GetDocument(UserInfo userInfo, int documentId, string filename) { return Channel.GetDocument(userInfo, documentId, filename); }
+        public SystemHostDescription CreateHost(UserInfo userInfo, string hostname) { return Channel.CreateHost(userInfo, hostname); }
+        public MetsDocment GetMetsDocument(UserInfo userInfo, int entityId) { return Channel.GetMetsDocument(userInfo, entityId); }
+        public SystemStatus GetStatus(UserInfo userInfo) { return Channel.GetStatus(userInfo); }
+        public void ResetWatchPointById(UserInfo userInfo, int id, bool reCreateRules) { Channel.ResetWatchPointById(userInfo, id, reCreateRules); }
+        public void ResetEntityById(UserInfo userInfo, int id) { Channel.ResetEntityById(userInfo, id); }
+        public UriStateSearchResponse SearchUriState(UserInfo userInfo, SearchRequest request) { return Channel.SearchUriState(userInfo, request); }
+        public UriState GetUriState(UserInfo userInfo, string fromUri) { return Channel.GetUriState(userInfo, fromUri); }
     }
 }
 

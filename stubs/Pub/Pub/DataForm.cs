@@ -54,6 +54,7 @@ namespace Pub.WinForm
         private DataToolSctrip _dataToolStrip;
         private bool _loaded;
         private bool _adding;
+        private bool _cancelled;
         private object _current;
         private readonly List<StringRule> _rules = new List<StringRule>();
 
@@ -166,8 +167,8 @@ namespace Pub.WinForm
                 PushValues(this);
             }
             if (DetailEditor != null) DetailEditor.EndEdit();
-            dataSource.EndEdit();
 
+            // The rules see the row as edited; one they refuse stays in its edit (a new row is not added).
             DataRow row = CurrentDataRow;
             if (row != null && row.RowState != DataRowState.Deleted)
             {
@@ -181,6 +182,7 @@ namespace Pub.WinForm
                     }
                 }
             }
+            dataSource.EndEdit();
 
             DataFormDataValidatingEventArgs validating = new DataFormDataValidatingEventArgs();
             AfterDataValidating?.Invoke(this, validating);
@@ -208,13 +210,23 @@ namespace Pub.WinForm
             return (view != null && (view.IsNew || view.IsEdit)) || (table.DataSet != null ? table.DataSet.HasChanges() : table.GetChanges() != null);
         }
 
-        /// <summary>Drops the edit of the current row (a new row is dropped, a changed one restored).</summary>
+        /// <summary>
+        /// Drops the edit of the current row (a new row is dropped, also one added by a save that was then refused, a
+        /// changed one restored) and closes a modal editor.
+        /// </summary>
         public void CancelEdit()
         {
+            DataRowView view = dataSource.Current as DataRowView;
             dataSource.CancelEdit();
-            DataRow row = CurrentDataRow;
-            if (row != null && row.RowState == DataRowState.Modified) row.RejectChanges();
-            if (Modal) Close();
+            if (view != null && !view.IsNew && (view.Row.RowState == DataRowState.Modified || view.Row.RowState == DataRowState.Added))
+            {
+                view.Row.RejectChanges();
+            }
+            if (Modal)
+            {
+                _cancelled = true;
+                Close();
+            }
         }
 
         internal void RaiseTool(string tool)
@@ -255,6 +267,14 @@ namespace Pub.WinForm
             if (_dataMode == DataMode.AddNew) BeginAddNew();
             ApplyReadOnly();
             OnCurrent();
+        }
+
+        // Mono validates the fields before it closes a form, which writes them back into the current row, and a value
+        // that fails to convert there (an empty integer field) vetoes the close: a cancelled edit closes all the same.
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (_cancelled) e.Cancel = false;
+            base.OnFormClosing(e);
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
