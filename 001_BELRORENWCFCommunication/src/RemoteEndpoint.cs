@@ -106,6 +106,14 @@ namespace BELROREN.WCF.Communication
 
                 if (bindingType == typeof (NetTcpBinding).FullName)
                     this.Binding = new NetTcpBinding(SecurityMode.None);
+                else if (bindingType == typeof (WSHttpBinding).FullName)
+                {
+                    this.Binding = new WSHttpBinding(SecurityMode.None);
+                    ((WSHttpBinding) this.Binding).MaxReceivedMessageSize = 2147483647;
+                }
+
+                reader.Skip();
+                reader.ReadEndElement();
             }
         }
 
