@@ -82,18 +82,26 @@ namespace BELROREN.Search.Library
         {
             try
             {
+                // The object is serialized first, so the file is left untouched if serialization fails.
+                string xml;
+                using (MemoryStream stream = Serializer.ToStream<T>(serializeObject))
+                {
+                    xml = Serializer.Utf8ByteArrayToString(stream.ToArray()).Trim();
+                }
+
                 // CreateText creates the file, or overwrites it if it exists, and writes UTF-8
-                // text. If serialization fails, the file is left holding an empty string.
+                // text.
                 using (StreamWriter writer = saveFile.CreateText())
                 {
                     /* write the string to the file stream. */
-                    writer.Write(Serializer.ToString<T>(serializeObject));
+                    writer.Write(xml);
                 }
             }
             catch (Exception error)
             {
-                // File errors are only logged, so callers get no exception.
+                // Errors are logged and then passed on to the caller.
                 Debug.WriteLine(error);
+                throw;
             }
         }
 
