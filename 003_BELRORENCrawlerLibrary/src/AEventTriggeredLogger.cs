@@ -95,9 +95,12 @@ namespace BELROREN.Crawler.Library
 		{
 			// The list is swapped rather than copied, so the caller owns the returned records and
 			// new adds go to a fresh list.
-			var records = _eventRecords;
-			_eventRecords = new List<EventRecord>();
-			return records;
+			lock (_eventRecordLock)
+			{
+				var records = _eventRecords;
+				_eventRecords = new List<EventRecord>();
+				return records;
+			}
 		}
 
 		/// <summary>
@@ -106,9 +109,12 @@ namespace BELROREN.Crawler.Library
 		/// <returns></returns>
 		protected List<StatisticRecord> GetStatisticRecords()
 		{
-			var records = _statisticRecords;
-			_statisticRecords = new List<StatisticRecord>();
-			return records;
+			lock (_statisticRecordLock)
+			{
+				var records = _statisticRecords;
+				_statisticRecords = new List<StatisticRecord>();
+				return records;
+			}
 		}
 
       public abstract void Flush();
