@@ -930,7 +930,7 @@ namespace BELROREN.Crawler.Library
 
             //create base rule that both title, author and content node(s) have in common (this is the part that seperates the content from other parts of the page)  
             Rule rule = new Rule(XPath: xPath, Type: "BlogPost",
-                                         Rule: new Rule(XPath: relativeIdNode, Value: "text'()", Type: "Identity"));
+                                         Rule: new Rule(XPath: relativeIdNode, Value: "text()", Type: "Identity"));
 
             #region Title Guess
             string pathTitle1 = "";
