@@ -41,7 +41,7 @@ namespace BELROREN.Crawler.Library.Contracts
         [OperationContract]
         BELROREN.Crawler.Library.Core.HostRegistration[] GetHostRegistrations();
 
-        [OperationContract]
+        [OperationContract(Name = "AddSystemUri")]
         void AddUri(System.Uri uri);
 
         /// <summary>
