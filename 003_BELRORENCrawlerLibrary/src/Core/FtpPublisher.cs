@@ -67,7 +67,8 @@ namespace BELROREN.Crawler.Library.Core
 
         /// <summary>
         /// Exports, in ascending order, every post newer than LastDocumentId, but only from the
-        /// single bucket that holds LastDocumentId + 1. Returns true if anything was found, so a
+        /// first bucket, starting at the one that holds LastDocumentId + 1, that has newer posts.
+        /// Returns true if anything was found, so a
         /// caller can loop until it returns false.
         /// </summary>
         public bool ProcessData()
@@ -88,13 +89,21 @@ namespace BELROREN.Crawler.Library.Core
 
                 // e.g. LastDocumentId 29999 makes the scan start in bucket 1. The bucket size is
                 // fixed at 30000 here, unlike ProcessDocument.
-                var dirName = Path.Combine(Data.DocumentPath, String.Format("{0}", (int)Math.Floor((Data.LastDocumentId + 1) / 30000.0d)));
+                var firstBucket = (int)Math.Floor((Data.LastDocumentId + 1) / 30000.0d);
 
                 int intFileName;
                 var fileIds = new List<int>();
-                var files = Directory.GetFiles(dirName);
-                if (files.Any())
+                var buckets = Directory.GetDirectories(Data.DocumentPath)
+                    .Select(d => Int32.TryParse(Path.GetFileName(d), out intFileName) ? intFileName : -1)
+                    .Where(b => b >= firstBucket)
+                    .OrderBy(b => b)
+                    .ToList();
+                foreach (var bucket in buckets)
                 {
+                    if (fileIds.Any())
+                        break;
+                    var dirName = Path.Combine(Data.DocumentPath, String.Format("{0}", bucket));
+                    var files = Directory.GetFiles(dirName);
                     // Names that are not integers are skipped, and only ids above the resume point
                     // are kept.
                     foreach (var filename in files)
