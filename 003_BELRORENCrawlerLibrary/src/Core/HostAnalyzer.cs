@@ -83,7 +83,10 @@ namespace BELROREN.Crawler.Library.Core
 
         public HostAnalyzerJob[] GetProcessedJobs()
         {
-            return _jobsProcessed.ToArray();
+            lock (_jobsProcessed)
+            {
+                return _jobsProcessed.ToArray();
+            }
         }
 
         public bool ProcessData()
