@@ -175,9 +175,7 @@ namespace BELROREN.Crawler.Library.Core {
             }
         }
         public bool DeleteWatchPoint( int watchpointId ) {
-            // This locks on _hostLookup, while NextId, Load and ProcessData lock on this, so these
-            // sections do not exclude one another.
-            lock ( _hostLookup ) {
+            lock ( this ) {
                 // Works on a copy of the values so removing a watch point cannot change the
                 // collection being walked.
                 var hosts = _hostLookup.Values.ToArray();
@@ -208,7 +206,7 @@ namespace BELROREN.Crawler.Library.Core {
         }
         public AddWatchPointResult AddWatchPoint( params Uri[] uris ) {
             var result = new AddWatchPointResult();
-            lock ( _hostLookup )
+            lock ( this )
                 foreach ( var uri in uris ) {
                     bool created;
                     var host = AddHost( uri.Host, out created );
@@ -266,7 +264,7 @@ namespace BELROREN.Crawler.Library.Core {
         /// </summary>
         /// <param name="host"></param>
         public bool SetHost( SystemHost host, Uri uri ) {
-            if ( !_hostLookup.ContainsKey( uri.Host ) ) {
+            if ( !_hostLookup.ContainsKey( uri.Host ) && !_hostLookup.ContainsKey( uri.AbsoluteUri ) ) {
                 // Keyed by the absolute uri, not by uri.Host, so GetHost finds this entry only
                 // through its second lookup.
                 _hostLookup.Add( uri.AbsoluteUri, host );
