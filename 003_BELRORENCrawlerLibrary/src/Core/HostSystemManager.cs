@@ -87,8 +87,8 @@ namespace BELROREN.Crawler.Library.Core
 
         public bool ProcessData()
         {
-            // At most 10 new sites are sent per call. Entries are not removed here, so the same
-            // sites are sent again on later calls.
+            // At most 10 new sites are sent per call. Each site is removed once its addresses have
+            // been sent, so later calls move on to the remaining sites.
             var newHosts = _newHosts
                 .Take(10)
                 .ToArray();
@@ -121,6 +121,8 @@ namespace BELROREN.Crawler.Library.Core
 
                             client.RemoteObject.AddUri(uriDescription, new UriDescription[0]);
                         }
+
+                        _newHosts.Remove(newHost.Key);
                     }
                 }
             }
