@@ -125,6 +125,8 @@ namespace BELROREN.Crawler.Library.Core
                     log.StackTrace = ex.StackTrace;
                 }
 
+                pingServer.Logs.Add(log);
+
                 // Rescheduled whether or not processing succeeded, so a failing server is retried
                 // only after Every.
                 pingServer.NextExecution = DateTime.Now + pingServer.Every;
@@ -161,6 +163,8 @@ namespace BELROREN.Crawler.Library.Core
                 // A set, so a blog pinging several times in one document is sent only once.
                 var urls = new HashSet<string>();
 
+                var lastRegistration = pingServer.LastRegistration;
+
                 // Only weblog entries that carry both name and url are counted in the totals.
                 foreach (XmlNode node in document.SelectNodes("/weblogUpdates/weblog[@name and @url]"))
                 {
@@ -178,7 +182,7 @@ namespace BELROREN.Crawler.Library.Core
 
                         // Entries older than the newest time already registered were handled on an
                         // earlier poll.
-                        if (when < pingServer.LastRegistration)
+                        if (when < lastRegistration)
                         {
                             // there is nothing new
                             continue;
@@ -187,7 +191,7 @@ namespace BELROREN.Crawler.Library.Core
                         // The high-water mark is advanced only for times less than 400 seconds
                         // ahead of the local clock, so an entry dated far in the future cannot
                         // suppress all later entries.
-                        if (when < DateTime.Now.AddSeconds(400))
+                        if (when < DateTime.Now.AddSeconds(400) && when > pingServer.LastRegistration)
                             pingServer.LastRegistration = when;
 
                         if (IsValidUri(url))
