@@ -21,7 +21,15 @@ namespace BELROREN.Crawler.Library.Core
 				workerContext.Batch.Description.Status = UriDescriptionBatchStatus.Working;
 
 				foreach (UriDescription uriDescription in workerContext.Batch.Uris)
-					ProcessUri(uriDescription, workerContext);
+				{
+					try
+					{
+						ProcessUri(uriDescription, workerContext);
+					}
+					catch (WebException)
+					{
+					}
+				}
 
 				workerContext.Batch.Description.Status = UriDescriptionBatchStatus.Finished;
 
