@@ -125,9 +125,9 @@ namespace BELROREN.Crawler.Library
                 }
                 catch (SystemException sx)
                 {
-                    // The end of the numbered instances is detected only by this exact exception
-                    // text, so another framework language or wording would rethrow.
-                    if (sx.Message == "Instance '" + instanceName + "' does not exist in the specified Category.")
+                    // The end of the numbered instances is detected when the instance is not
+                    // present in the Process category; any other failure is rethrown.
+                    if (!PerformanceCounterCategory.InstanceExists(instanceName, "Process"))
                     {
                         //ignore exception since we do not care
                         break;
