@@ -174,16 +174,16 @@ namespace BELROREN.Crawler.Library
 
             while (hasNextB)
             {
-                // Reads A's current item even when A has ended, so it depends on how the
-                // enumerator behaves after its last element.
-                if (enumeratorA.Current.Type == HtmlPathItemType.Node)
+                // A's current item is read only while A still has items; once A has ended, the
+                // remaining steps of relative are treated as following a Node step.
+                if (!hasNextA || enumeratorA.Current.Type == HtmlPathItemType.Node)
                 {
                     if (enumeratorB.Current.Type == HtmlPathItemType.Node)
                     {
-                        if (!enumeratorA.Current.Equals(enumeratorB.Current) && hasNextA)
+                        if (hasNextA && !enumeratorA.Current.Equals(enumeratorB.Current))
                         {
                             if (hasNextB)
-                                path.AddLast(new HtmlPathItem { Name = "..", Type = HtmlPathItemType.Node });
+                                break;
                         }
                     }
                     else
