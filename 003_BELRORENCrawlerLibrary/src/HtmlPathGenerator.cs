@@ -288,9 +288,8 @@ namespace BELROREN.Crawler.Library
 
         public HtmlPath GetRelative(HtmlPath path, IHtmlBaseNode htmlNode, bool alwaysIncludePosition = false)
         {
-            // The second argument to Create is includeTextSelection, so alwaysIncludePosition is
-            // passed there and position forcing stays off.
-            var htmlPath = this.Create(htmlNode, alwaysIncludePosition, false);
+            // Text selection stays off, and alwaysIncludePosition is passed on to Create.
+            var htmlPath = this.Create(htmlNode, false, alwaysIncludePosition);
             return HtmlPath.RelativePath(path, htmlPath);
         }
 
@@ -304,6 +303,12 @@ namespace BELROREN.Crawler.Library
 
                 foreach (var att in pathItem.Attributes)
                 {
+                    if (att.Type == HtmlPathItemType.Position)
+                    {
+                        if (NodeTypeIndex(node).ToString() != att.Value)
+                            return false;
+                        continue;
+                    }
                     // The indexer gives back no attribute when the element lacks the name; in that
                     // case this call falls through to false.
                     if (!CompareNodes(node.Attributes[att.Name], att))
@@ -329,7 +334,7 @@ namespace BELROREN.Crawler.Library
                         return Match(pathItem.Value, values);
                     }
                     else
-                        return pathItem.Value == att.Value;
+                        return Match(pathItem.Value, att.Value);
                 }
                 return true;
             }
@@ -458,6 +463,7 @@ namespace BELROREN.Crawler.Library
                                 }
                                 else
                                 {
+                                    valid = false;
                                     foreach (HtmlAttribute att in node.Attributes)
                                     {
                                         if (att.Name != childItem.Name)
@@ -563,7 +569,7 @@ namespace BELROREN.Crawler.Library
                         }
                         else
                         {
-                            return pathItem.Value == htmlAtt.Value;
+                            return Match(pathItem.Value, htmlAtt.Value);
                         }
                         
                     }
