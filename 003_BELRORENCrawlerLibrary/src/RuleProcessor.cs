@@ -145,9 +145,9 @@ namespace BELROREN.Crawler.Library {
                         if (!entityResult.RootEntities.ContainsKey(entity.Identity.Value))
                             entityResult.RootEntities.Add(entity.Identity.Value, entity);
                         else {
-                            // A duplicate identity ends processing of all remaining nodes for this
-                            // rule, not just the current one.
-                            return;
+                            // A duplicate identity skips only the current node; the remaining
+                            // nodes for this rule are still processed.
+                            continue;
                         }
                     }
 
@@ -207,9 +207,9 @@ namespace BELROREN.Crawler.Library {
                                 if (!entityResult.RootEntities.ContainsKey(entity.Identity.Value))
                                     entityResult.RootEntities.Add(entity.Identity.Value, entity);
                                 else {
-                                    // As with root rules, a duplicate identity abandons the rest
-                                    // of this rule's matches.
-                                    return;
+                                    // As with root rules, a duplicate identity skips only this
+                                    // value node.
+                                    continue;
                                 }
                             }
                             entity.Value = System.Web.HttpUtility.HtmlDecode(theNode.InnerText).Trim();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using BELROREN.Crawler.Library;
 using HtmlAgilityPack;
@@ -33,6 +34,15 @@ namespace BELROREN.Tests
                                          "After the third day the crust cracked the way it should and the crumb was open and light." },
                                  content.SubEntities.Where(c => c.Type == "Text").Select(c => c.Value));
                     Assert.Equal("Ann Berg", Value(result.RootEntities["post-3"], "Author"));
+
+                    // A post shown twice, pinned above the others, is read once and the posts after it still are.
+                    page.Stream.Position = 0;
+                    var text = new StreamReader(page.Stream).ReadToEnd();
+                    int start = text.IndexOf("<div class=\"post\" id=\"post-1\">"), end = text.IndexOf("<div class=\"post\" id=\"post-2\">");
+                    var pinned = new HtmlDocument();
+                    pinned.LoadHtml(text.Insert(start, text.Substring(start, end - start)));
+                    result = processor.ProcessHtml(pinned, page.ResponseUri, ruleSet.Rules.ToArray());
+                    Assert.Equal(new[] { "post-1", "post-2", "post-3" }, result.RootEntities.Keys.OrderBy(c => c));
                 }
             }
         }
