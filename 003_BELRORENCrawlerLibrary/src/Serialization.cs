@@ -44,11 +44,13 @@ namespace BELROREN.Crawler.Library {
 
         public static void ToFile<T>(T serializeObject, FileInfo saveFile) {
             try {
+                string xmlString = Utf8ByteArrayToString(ToStream(serializeObject).ToArray()).Trim();
                 using (var sw = saveFile.CreateText()) {
-                    sw.Write(Serialization.ToString(serializeObject));
+                    sw.Write(xmlString);
                 }
             } catch (System.Exception e) {
                 Debug.WriteLine(e);
+                throw;
             }
         }
 
