@@ -50,19 +50,21 @@ namespace BELROREN.Crawler.Library {
                 }
             } catch (System.Exception e) {
                 Debug.WriteLine(e);
+                throw;
             }
-            return string.Empty;
         }
 
         public static void ToFile<T>(T serializeObject, FileInfo saveFile) {
             try {
-                // CreateText overwrites an existing file; if serialization failed, the file is
-                // left empty.
+                // CreateText overwrites an existing file; serialization runs first, so if it
+                // fails the file is left untouched.
+                var xmlString = Serialization2.ToString(serializeObject);
                 using (var sw = saveFile.CreateText()) {
-                    sw.Write(Serialization2.ToString(serializeObject));
+                    sw.Write(xmlString);
                 }
             } catch (System.Exception e) {
                 Debug.WriteLine(e);
+                throw;
             }
         }
 
