@@ -97,8 +97,19 @@ namespace BELROREN.Crawler.Library
 				// Order of preference: the detector's guess, then the response charset, then
 				// UTF-8; a charset name that the runtime does not know is ignored and UTF-8 is
 				// kept.
+				Encoding detected = null;
 				if (!string.IsNullOrEmpty(cdet.Charset))
-					enc = Encoding.GetEncoding(cdet.Charset);
+				{
+					try
+					{
+						detected = Encoding.GetEncoding(cdet.Charset);
+					}
+					catch (Exception)
+					{
+					}
+				}
+				if (detected != null)
+					enc = detected;
 				else
 				{
 					//uses response encoding
@@ -273,6 +284,7 @@ namespace BELROREN.Crawler.Library
 				ConsoleHelper.WriteLine("Response Uri: " + document.ResponseUri);
 
 				bool savedToDisk = false;
+				bool bodyOnDisk = false;
 				try
 				{
 					// The hash is set only when caching was enabled and a cache path is
@@ -289,12 +301,14 @@ namespace BELROREN.Crawler.Library
 
 						//Opens the temporary file as the document's stream
 						document.Stream = new FileStream(streamFileInfo.FullName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+						streamFileInfo.CreationTime = DateTime.Now;
 						
 						//Reads the web response stream into the temporary file
 						using (var stream = respone.GetResponseStream())
 						{
 							stream.CopyTo(document.Stream);
 						}
+						bodyOnDisk = true;
 
 						//Saves the web document as XML file
 						Serialization2.ToFile(document, webDocumentFileInfo);
@@ -310,7 +324,7 @@ namespace BELROREN.Crawler.Library
 
 				// The response stream may already be partly read if copying to disk failed, so the
 				// fallback copy can hold an incomplete body.
-				if (!savedToDisk)
+				if (!savedToDisk && !bodyOnDisk)
 				{
 					//User memory - use a temporary file on disk if the stream is too big
 					document.Stream = new TempStream();
