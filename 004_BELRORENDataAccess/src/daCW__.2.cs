@@ -502,7 +502,7 @@ namespace BELROREN.DataAccess
                 }
                 if (bol是否查询开始编号 == true)
                 {
-                    strSql.Append("," + 开始编号);
+                    strSql.Append(",'" + fn转义SQL字符串(开始编号) + "'");
                 }
                 else
                 {
@@ -510,7 +510,7 @@ namespace BELROREN.DataAccess
                 }
                 if (bol是否查询结束编号 == true)
                 {
-                    strSql.Append("," + 结束编号);
+                    strSql.Append(",'" + fn转义SQL字符串(结束编号) + "'");
                 }
                 else
                 {
