@@ -24,6 +24,23 @@ namespace BELROREN.DataAccess
         }
 
         /// <summary>
+        /// 将 "LIKE '模式'" 形式的条件重建为转义后的 LIKE 子句
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        private static string fnLike条件(string value)
+        {
+            int i = value.ToUpper().IndexOf("LIKE");
+            string 前缀 = value.Substring(0, i).Trim().ToUpper() == "NOT" ? "NOT " : "";
+            string 模式 = value.Substring(i + 4).Trim();
+            if (模式.Length >= 2 && 模式.StartsWith("'") && 模式.EndsWith("'"))
+            {
+                模式 = 模式.Substring(1, 模式.Length - 2).Replace("''", "'");
+            }
+            return 前缀 + "LIKE '" + fnSql转义(模式) + "'";
+        }
+
+        /// <summary>
         /// 查询凭证
         /// </summary>
         /// <param name="dsSource"></param>
@@ -142,7 +159,7 @@ namespace BELROREN.DataAccess
                     {
                         if (v_科目编码.ToUpper().IndexOf("LIKE") >= 0)
                         {
-                            sb.Append(" AND CWPZMX.科目编码 " + v_科目编码 + " ");
+                            sb.Append(" AND CWPZMX.科目编码 " + fnLike条件(v_科目编码) + " ");
                         }
                         else
                         {
@@ -197,7 +214,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_凭证类别.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.凭证类别 " + v_凭证类别 + " ");
+                        sb.Append(" AND CWPZ.凭证类别 " + fnLike条件(v_凭证类别) + " ");
                     }
                     else
                     {
@@ -209,7 +226,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_凭证类别名称.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.凭证类别名称 " + v_凭证类别名称 + " ");
+                        sb.Append(" AND CWPZ.凭证类别名称 " + fnLike条件(v_凭证类别名称) + " ");
                     }
                     else
                     {
@@ -232,7 +249,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_主管.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.主管 " + v_主管 + " ");
+                        sb.Append(" AND CWPZ.主管 " + fnLike条件(v_主管) + " ");
                     }
                     else
                     {
@@ -243,7 +260,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_制单人.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.制单人 " + v_制单人 + " ");
+                        sb.Append(" AND CWPZ.制单人 " + fnLike条件(v_制单人) + " ");
                     }
                     else
                     {
@@ -262,7 +279,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_出纳人.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.出纳人 " + v_出纳人 + " ");
+                        sb.Append(" AND CWPZ.出纳人 " + fnLike条件(v_出纳人) + " ");
                     }
                     else
                     {
@@ -281,7 +298,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_审核人.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.审核人 " + v_审核人 + " ");
+                        sb.Append(" AND CWPZ.审核人 " + fnLike条件(v_审核人) + " ");
                     }
                     else
                     {
@@ -300,7 +317,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_记账人.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.记账人 " + v_记账人 + " ");
+                        sb.Append(" AND CWPZ.记账人 " + fnLike条件(v_记账人) + " ");
                     }
                     else
                     {
@@ -327,7 +344,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_来源.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWPZ.来源 " + v_来源 + " ");
+                        sb.Append(" AND CWPZ.来源 " + fnLike条件(v_来源) + " ");
                     }
                     else
                     {
