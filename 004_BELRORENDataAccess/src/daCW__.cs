@@ -16,6 +16,24 @@ namespace BELROREN.DataAccess
             return v == null ? null : v.Replace("'", "''");
         }
 
+        private static string fn转义LIKE条件(string v)
+        {
+            int p = v.ToUpper().IndexOf("LIKE");
+            string s前缀 = v.Substring(0, p).Trim().ToUpper() == "NOT" ? "NOT " : "";
+            string s模式 = v.Substring(p + 4).Trim();
+            string sN = "";
+            if (s模式.Length >= 3 && (s模式[0] == 'N' || s模式[0] == 'n') && s模式[1] == '\'')
+            {
+                sN = "N";
+                s模式 = s模式.Substring(1);
+            }
+            if (s模式.Length >= 2 && s模式.StartsWith("'") && s模式.EndsWith("'"))
+            {
+                s模式 = s模式.Substring(1, s模式.Length - 2);
+            }
+            return s前缀 + "LIKE " + sN + "'" + s模式.Replace("''", "'").Replace("'", "''") + "'";
+        }
+
         public void fn查询CW项目(DataCW项目 dsSource,  bool bol是否查询隶属部门, string v_隶属部门, bool bol是否查询项目ID, int v_项目ID, bool bol是否查询项目编码, string v_项目编码, bool bol是否查询项目名称, string v_项目名称, bool bol是否查询查询码, string v_查询码, bool bol是否查询项目类别ID, int v_项目类别ID, bool bol是否查询员工ID, int v_员工ID)
         {
             StringBuilder strSql = new StringBuilder();
@@ -32,7 +50,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_隶属部门.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        strSql.Append(" AND CWXM.隶属部门 " + v_隶属部门 + " ");
+                        strSql.Append(" AND CWXM.隶属部门 " + fn转义LIKE条件(v_隶属部门) + " ");
                     }
                     else
                     {
@@ -47,7 +65,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_项目编码.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        strSql.Append(" AND CWXM.项目编码 " + v_项目编码 + " ");
+                        strSql.Append(" AND CWXM.项目编码 " + fn转义LIKE条件(v_项目编码) + " ");
                     }
                     else
                     {
@@ -58,7 +76,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_项目名称.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        strSql.Append(" AND CWXM.项目名称 " + v_项目名称 + " ");
+                        strSql.Append(" AND CWXM.项目名称 " + fn转义LIKE条件(v_项目名称) + " ");
                     }
                     else
                     {
@@ -69,7 +87,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_查询码.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        strSql.Append(" AND CWXM.查询码 " + v_查询码 + " ");
+                        strSql.Append(" AND CWXM.查询码 " + fn转义LIKE条件(v_查询码) + " ");
                     }
                     else
                     {
