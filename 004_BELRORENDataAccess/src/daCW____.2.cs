@@ -17,6 +17,23 @@ namespace BELROREN.DataAccess
             return value == null ? null : value.Replace("'", "''");
         }
 
+        /// <summary>
+        /// 生成LIKE条件，模式串中的单引号被转义
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        private static string fnLike条件(string value)
+        {
+            int idx = value.ToUpper().IndexOf("LIKE");
+            string prefix = value.Substring(0, idx).Trim().ToUpper() == "NOT" ? "NOT " : "";
+            string pattern = value.Substring(idx + 4).Trim();
+            if (pattern.Length >= 2 && pattern.StartsWith("'") && pattern.EndsWith("'"))
+            {
+                pattern = pattern.Substring(1, pattern.Length - 2).Replace("''", "'");
+            }
+            return prefix + "LIKE '" + fnSql转义(pattern) + "'";
+        }
+
         public int fn查询最大科目级别()
         {
             try
@@ -59,7 +76,7 @@ namespace BELROREN.DataAccess
            // 主要是为了解决大于从1003参数到1005，而不会把比1004大的3去掉问题，特设此缺陷。
             if (bol是否查询结束科目编码)
             {
-                v_结束科目编码 = (Convert.ToInt32(v_结束科目编码) + 1).ToString();
+                v_结束科目编码 = (Convert.ToDecimal(v_结束科目编码) + 1).ToString();
             }
             
             StringBuilder sb = new StringBuilder();
@@ -76,7 +93,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_科目编码.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWKJKM.科目编码 " + v_科目编码 + " ");
+                        sb.Append(" AND CWKJKM.科目编码 " + fnLike条件(v_科目编码) + " ");
                     }
                     else
                     {
@@ -89,7 +106,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_科目名称.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWKJKM.科目名称 " + v_科目名称 + " ");
+                        sb.Append(" AND CWKJKM.科目名称 " + fnLike条件(v_科目名称) + " ");
                     }
                     else
                     {
@@ -101,7 +118,7 @@ namespace BELROREN.DataAccess
                 {
                     if (v_查询码.ToUpper().IndexOf("LIKE") >= 0)
                     {
-                        sb.Append(" AND CWKJKM.查询码 " + v_查询码 + " ");
+                        sb.Append(" AND CWKJKM.查询码 " + fnLike条件(v_查询码) + " ");
                     }
                     else
                     {
