@@ -15,6 +15,15 @@ namespace BELROREN.DataAccess
             return v == null ? null : v.Replace("'", "''");
         }
 
+        private static string fn构造LIKE条件(string v)
+        {
+            string s = v.Trim();
+            if (s.Length <= 4 || !s.ToUpper().StartsWith("LIKE") || !(char.IsWhiteSpace(s[4]) || s[4] == '\'')) return null;
+            s = s.Substring(4).Trim();
+            if (s.Length >= 2 && s.StartsWith("'") && s.EndsWith("'")) s = s.Substring(1, s.Length - 2).Replace("''", "'");
+            return " LIKE '" + fn转义SQL字符串(s) + "' ";
+        }
+
         public void fn查询CW凭证类别(DataCW凭证类别 dsSource, bool bol是否查询类别编码, string v_类别编码, bool bol是否查询类别名称, string v_类别名称, bool bol是否查询查询码, string v_查询码, bool bol是否查询禁用, int v_禁用)
         {
             StringBuilder strSql = new StringBuilder();
@@ -29,9 +38,9 @@ namespace BELROREN.DataAccess
                 strSql.Append(" WHERE 1=1 ");
                 if (bol是否查询类别编码 == true)
                 {
-                    if (v_类别编码.ToUpper().IndexOf("LIKE") >= 0)
+                    if (fn构造LIKE条件(v_类别编码) != null)
                     {
-                        strSql.Append(" AND CWPZLB.类别编码 " + v_类别编码 + " ");
+                        strSql.Append(" AND CWPZLB.类别编码 " + fn构造LIKE条件(v_类别编码));
                     }
                     else
                     {
@@ -40,9 +49,9 @@ namespace BELROREN.DataAccess
                 }
                 if (bol是否查询类别名称 == true)
                 {
-                    if (v_类别名称.ToUpper().IndexOf("LIKE") >= 0)
+                    if (fn构造LIKE条件(v_类别名称) != null)
                     {
-                        strSql.Append(" AND CWPZLB.类别名称 " + v_类别名称 + " ");
+                        strSql.Append(" AND CWPZLB.类别名称 " + fn构造LIKE条件(v_类别名称));
                     }
                     else
                     {
@@ -51,9 +60,9 @@ namespace BELROREN.DataAccess
                 }
                 if (bol是否查询查询码 == true)
                 {
-                    if (v_查询码.ToUpper().IndexOf("LIKE") >= 0)
+                    if (fn构造LIKE条件(v_查询码) != null)
                     {
-                        strSql.Append(" AND CWPZLB.查询码 " + v_查询码 + " ");
+                        strSql.Append(" AND CWPZLB.查询码 " + fn构造LIKE条件(v_查询码));
                     }
                     else
                     {
