@@ -83,7 +83,7 @@ namespace BELROREN.Console.Helper {
                 }
             }
             catch(Exception ex) {
-                WriteLine(ConsoleColor.Red, ConsoleColor.Black, ex);
+                Console.WriteLine(ex);
             }
 			
 			RegisterTitleData("Path", "Path: "+Environment.CurrentDirectory);
@@ -270,7 +270,9 @@ namespace BELROREN.Console.Helper {
 	            // of input ends the loop.
 	            if (Console.IsInputRedirected || Console.IsOutputRedirected) {
 	                string line;
-	                while (!_quit && (line = Console.ReadLine()) != null) ProcessCommand(line);
+	                while (!_quit && (line = Console.ReadLine()) != null)
+	                    try { ProcessCommand(line); }
+	                    catch (Exception ex) { WriteLine(ex); }
 	                return;
 	            }
 	            while (!_quit) {
@@ -281,7 +283,8 @@ namespace BELROREN.Console.Helper {
 	                            _commandText = "";
 	                            _cursorIndex = 0;
 	                            WriteLine("\r\n");
-	                            ProcessCommand(command);
+	                            try { ProcessCommand(command); }
+	                            catch (Exception ex) { WriteLine(ex); }
 								// Blanks the prompt row before the new input is drawn.
 								WriteAtPosition(ConsoleColor.Green, ConsoleColor.Black, "".PadLeft(Console.WindowWidth-1), 0, Top);
 								_commandText = "";
@@ -703,9 +706,9 @@ namespace BELROREN.Console.Helper {
 
                 var args = ParseArguments(argStr);
 
-                // An input line holding only whitespace gives an empty cmdStr, and cmdStr[0] then
-                // throws.
-                if (_commands.ContainsKey(cmdStr[0])) {
+                // An input line holding only whitespace gives an empty cmdStr, which matches no
+                // command.
+                if (cmdStr.Length != 0 && _commands.ContainsKey(cmdStr[0])) {
                     ProcessCommand(command, _commands[cmdStr[0]], args, cmdStr.Skip(1).ToArray());
                 }
                 else

@@ -77,7 +77,7 @@ namespace BELROREN.Tests
             helper.RegisterAction(new Action(() => runs++), "tick", "Ticks");
             helper.ConsoleQuit += sender => quit = true;
             var oldIn = System.Console.In;
-            System.Console.SetIn(new StringReader("tick\nq\nn\ntick\nq\ny\ntick\n"));
+            System.Console.SetIn(new StringReader("tick\n  \nq\nn\ntick\nq\ny\ntick\n"));
             try { Capture(helper.ProcessUserInput); }
             finally { System.Console.SetIn(oldIn); }
 
