@@ -98,10 +98,12 @@ namespace BELROREN.Process.Library.Action
                 c => (c.State == ActionState.Finished || c.State == ActionState.Failed)
                      && c.Ended < DateTime.Now.AddMinutes(-15)).ToArray();
 
-            // Removes from the queue only; their Id entries stay in the lookup, so the indexer
-            // still finds them and AddAction still refuses their Ids.
+            // Removes them from the queue and their Id entries from the lookup.
             foreach (ActionCommand r in toBeRemoved)
+            {
                 _actionQueue.Remove(r);
+                _actionLookup.Remove(r.Id);
+            }
 
             ConsoleHelper.WriteLine("Removed {0} executed action(s)", toBeRemoved.Length);
         }
