@@ -123,6 +123,7 @@ namespace BELROREN.Process.Library
             // parked loop.
             if (_thread == null)
             {
+                _terminate.Reset();
                 _thread = new Thread(MainLoop);
                 _thread.Start();
             }
@@ -133,6 +134,7 @@ namespace BELROREN.Process.Library
 
         public virtual bool Stop(int timeout)
         {
+            if (_thread == null) return true;
             _stopping.Set();
             // Wake the loop so it sees the stop request without waiting out DataTriggerTime.
             TriggerDataEvent();
@@ -153,6 +155,7 @@ namespace BELROREN.Process.Library
         public virtual bool Terminate(int timeout)
         {
             ConsoleHelper.WriteLine("Terminating process");
+            if (_thread == null) return true;
             _terminate.Set();
             _stopping.Reset();
             _stopped.Reset();
@@ -248,9 +251,8 @@ namespace BELROREN.Process.Library
             try
             {
                 // Reset here as well as in the constructor, because a restart after termination
-                // reuses the same event objects.
+                // reuses the same event objects. _terminate is reset by Start before the thread runs.
                 _terminated.Reset();
-                _terminate.Reset();
                 _started.Set();
                 Initialize();
                 if (!IsStopping) OnStartedEvent();

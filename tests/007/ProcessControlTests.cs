@@ -27,6 +27,9 @@ namespace BELROREN.Tests
         [Fact]
         public void StartRunsPassesStopAndTerminateRaiseTheirEventsAndEndTheLoop()
         {
+            // A job that was never started has nothing to wait for.
+            Assert.True(new CountingProcess().Stop(1000));
+
             var process = new CountingProcess();
             int started = 0, stopped = 0, terminated = 0;
             process.StartedEvent += s => started++;
