@@ -88,11 +88,16 @@ namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
                         db.SaveChanges();
                         return RedirectToAction("Index");
                     }
-                    catch (System.Data.Entity.Validation.DbEntityValidationException)
+                    catch (System.Data.Entity.Validation.DbEntityValidationException ex)
                     {
+                        foreach (var validationError in ex.EntityValidationErrors.SelectMany(e => e.ValidationErrors))
+                        {
+                            ModelState.AddModelError(validationError.PropertyName ?? string.Empty, validationError.ErrorMessage);
+                        }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        ModelState.AddModelError(string.Empty, "Unable to save changes: " + ex.Message);
                     }
                 }
                 //resolve CrawlerWeb role
