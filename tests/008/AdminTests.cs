@@ -153,6 +153,13 @@ namespace BELROREN.Tests
 
                 Admin<UserToServiceMappingController>("/Admin/UserToServiceMapping/Delete").DeleteConfirmed(id);
                 Assert.Null(Scalar("SELECT ApiKey FROM UserToServiceMapping WHERE UserId = '" + UserId + "'"));
+
+                // A user who is no administrator maps a service to no one but themselves.
+                WebRequest.Controller<UserToServiceMappingController>("/Admin/UserToServiceMapping/Create", "", "admin-test-user").Create(new UserToServiceMapping
+                {
+                    ApiKey = "admin-test-key", UserId = (Guid)Scalar("SELECT UserId FROM aspnet_Users WHERE UserName = 'admin'"), RoleId = new Guid(RoleId), ServiceApiId = ServiceId
+                });
+                Assert.Equal(UserId, Scalar("SELECT UserId::text FROM UserToServiceMapping WHERE ApiKey = 'admin-test-key'"));
             });
         }
 

@@ -4,11 +4,13 @@ using System.Web;
 using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.Routing;
+using System.Web.Security;
 
 namespace BELROREN.Tests
 {
     // One request to the web (008) in WebHost's application domain, without a server: HttpContext.Current for the
-    // path and query, signed in as the given user, the response body kept. Not public, like everything naming
+    // path and query, signed in as the given user with the roles the role provider gives (as the
+    // web's RoleManagerModule does), the response body kept. Not public, like everything naming
     // System.Web types here: the test runner's own domain must not load System.Web (once started there, System.Web
     // takes over the configuration that the other tests read).
     static class WebRequest
@@ -18,7 +20,7 @@ namespace BELROREN.Tests
             var context = new HttpContext(new SimpleWorkerRequest(path.TrimStart('/'), query, new StringWriter()));
             context.Response.Filter = new MemoryStream();
             if (userName != null)
-                context.User = new GenericPrincipal(new GenericIdentity(userName), new string[0]);
+                context.User = new RolePrincipal(new GenericIdentity(userName));
             HttpContext.Current = context;
             return context;
         }

@@ -62,7 +62,8 @@ namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
 		{
 			if (ModelState.IsValid) {
 				usertoservicemapping.CreatedDate = System.DateTime.Now;
-				usertoservicemapping.UserId = usertoservicemapping.UserId;
+				if (!User.IsInRole("Administrator"))
+					usertoservicemapping.UserId = (System.Guid)Membership.GetUser().ProviderUserKey;
 				db.UserToServiceMapping.Add(usertoservicemapping);
 				db.SaveChanges();
 				return RedirectToAction("Index");  
@@ -96,6 +97,14 @@ namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
 			if (ModelState.IsValid)
 			{
 				db.Entry(usertoservicemapping).State = EntityState.Modified;
+				if (!User.IsInRole("Administrator"))
+				{
+					var userId = (System.Guid)Membership.GetUser().ProviderUserKey;
+					var stored = db.Entry(usertoservicemapping).GetDatabaseValues();
+					if (stored == null || !userId.Equals(stored["UserId"]))
+						return new HttpUnauthorizedResult();
+					usertoservicemapping.UserId = userId;
+				}
 				db.SaveChanges();
 				return RedirectToAction("Index");
 			}
@@ -123,6 +132,8 @@ namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
 		{
 			string apiKey = ParseApiKeyFromBase64Encoding(id);
 			UserToServiceMapping usertoservicemapping = db.UserToServiceMapping.First(x => x.ApiKey == apiKey);
+			if (!User.IsInRole("Administrator") && usertoservicemapping.UserId != (System.Guid)Membership.GetUser().ProviderUserKey)
+				return new HttpUnauthorizedResult();
 			db.UserToServiceMapping.Remove(usertoservicemapping);
 			db.SaveChanges();
 			return RedirectToAction("Index");
@@ -139,6 +150,8 @@ namespace BELROREN.CrawlerWeb2.Areas.Admin.Controllers
 			using (var context = new Entities(ConfigHelper.EntityConnectionString))
 			{
 				var userGuid = new System.Guid(userId);
+				if (!User.IsInRole("Administrator") && userGuid != (System.Guid)Membership.GetUser().ProviderUserKey)
+					return new HttpUnauthorizedResult();
 				var aspnet_Membership = context.aspnet_Membership.Single(x => x.UserId == userGuid);
 				aspnet_Membership.ServiceApiId = id;
 				context.SaveChanges();
