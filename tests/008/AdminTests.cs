@@ -213,11 +213,19 @@ namespace BELROREN.Tests
         [Fact]
         public void MyProfileChoosesTheUsersOwnService()
         {
+            Scalar("INSERT INTO UserToServiceMapping (ApiKey, UserId, RoleId, ServiceApiId, CreatedDate) " +
+                "SELECT 'admin-test-key', '" + UserId + "', '" + RoleId + "', Id, LOCALTIMESTAMP FROM ServiceApis WHERE Name = 'admin-test-service'");
             WebHost.Run(() =>
             {
                 WebRequest.Controller<MyProfileController>("/MyProfile/Select", "", "admin-test-user").Select(ServiceId, null);
                 var profile = (MyProfileModel)Model(WebRequest.Controller<MyProfileController>("/MyProfile", "", "admin-test-user").Index());
                 Assert.Equal("admin-test-user", profile.User.UserName);
+                Assert.Equal(ServiceId, profile.SelectedServiceApi);
+
+                // A service that is not mapped to the user is not taken.
+                var localCrawler = Convert.ToInt32(Scalar("SELECT Id FROM ServiceApis WHERE Uri = 'http://127.0.0.1:47004/CrawlerSystem'"));
+                WebRequest.Controller<MyProfileController>("/MyProfile/Select", "", "admin-test-user").Select(localCrawler, null);
+                profile = (MyProfileModel)Model(WebRequest.Controller<MyProfileController>("/MyProfile", "", "admin-test-user").Index());
                 Assert.Equal(ServiceId, profile.SelectedServiceApi);
             });
         }

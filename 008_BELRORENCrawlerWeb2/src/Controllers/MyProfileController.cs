@@ -44,6 +44,11 @@ namespace BELROREN.CrawlerWeb2.Controllers
                 MembershipUser currentUser = Membership.GetUser();
                 var userGuid = (Guid) currentUser.ProviderUserKey;
 
+                if (!context.UserToServiceMapping.Any(x => x.UserId == userGuid && x.ServiceApiId == id))
+                {
+                    return RedirectToAction("Index");
+                }
+
                 aspnet_Membership userMembership = context.aspnet_Membership.Single(x => x.UserId == userGuid);
                 userMembership.ServiceApiId = id;
                 
