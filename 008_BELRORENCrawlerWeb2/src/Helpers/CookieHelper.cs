@@ -97,16 +97,12 @@ namespace BELROREN.CrawlerWeb2.Helpers
             }
 
            
-            // A cookie lacking this type's subkey is replaced by a new cookie holding only the
-            // default, which drops other subkeys.
+            // A cookie lacking this type's subkey gets the default added, keeping other subkeys.
             if (cookie.Values[_cookieDomain] == null)
             {
                 var defValue = HttpUtility.UrlEncode(_serializer.ToString(defaultModel));
 
-                cookie = new HttpCookie(_cookieName)
-                {
-                    Expires = DateTime.Now.AddDays(1)
-                };
+                cookie.Expires = DateTime.Now.AddDays(1);
 
                 cookie.Values[_cookieDomain] = defValue;
                 HttpContext.Current.Response.Cookies.Add(cookie);
