@@ -78,16 +78,24 @@ namespace BELROREN.WinUI
                         //效验数据
                         if (fn效验数据(false))
                         {
-                            using (da期间 bdHelper = new da期间())
+                            // When closing, validation runs without forcing a prompt for
+                            // period errors. If the user agreed, the neighbouring years are
+                            // realigned first; if that fails, or the user declines the prompt,
+                            // the data is not saved and the window still closes.
+                            bool bol自动衔接 = _bol是否自动保存数据;
+                            if (bol自动衔接)
                             {
-                                // When closing, validation runs without forcing a prompt for
-                                // period errors. The neighbouring years are not realigned here, so
-                                // if the user declines the prompt the data is not saved and the
-                                // window still closes.
-                                bdHelper.fn更新期间(_ds期间, true);
-                                this.dataSource.DataTable.AcceptChanges();
-                                this.AcceptChanges();
-                                Msg.Information("保存成功！");
+                                fn自动保持衔接();
+                            }
+                            if (!bol自动衔接 || _bol是否自动保存数据)
+                            {
+                                using (da期间 bdHelper = new da期间())
+                                {
+                                    bdHelper.fn更新期间(_ds期间, true);
+                                    this.dataSource.DataTable.AcceptChanges();
+                                    this.AcceptChanges();
+                                    Msg.Information("保存成功！");
+                                }
                             }
                         }
                         else
@@ -107,6 +115,7 @@ namespace BELROREN.WinUI
             {
                 ExceptionPolicy.ShowMessage(this, "窗口关闭", ex);
             }
+            base.OnFormClosing(e);
         }
         #endregion
 
@@ -772,10 +781,6 @@ namespace BELROREN.WinUI
                     // Only the end date of the previous year's last row is moved. Example: if the
                     // current year starts 2024-01-05, that row ends 2024-01-04.
                     _ds上一会计年.期间.Rows[_ds上一会计年.期间.Rows.Count - 1]["结束日期"] = upTime;
-                    using (da期间 bdHelper = new da期间())
-                    {
-                        bdHelper.fn更新期间(_ds上一会计年, true);
-                    }
                 }
                 else//提示系统无法自动衔接
                 {
@@ -795,16 +800,27 @@ namespace BELROREN.WinUI
                 if (downTime < (DateTime)_ds下一会计年.期间.Rows[0]["结束日期"])
                 {
                     _ds下一会计年.期间.Rows[0]["开始日期"] = downTime;
-                    using (da期间 bdHelper = new da期间())
-                    {
-                        bdHelper.fn更新期间(_ds下一会计年, true);
-                    }
                 }
                 else//提示系统无法自动衔接
                 {
                     int qi = (int)_ds下一会计年.期间.Rows[0]["期"];
                     _bol是否自动保存数据 = false;
                     Msg.Warning(currYear + "会计年的结束日期大于" + downYear + "会计年第" + qi.ToString() + "会计期的结束日期！\r\n\r\n系统无法进行自动衔接，请手动衔接。");
+                }
+            }
+            //相邻会计年都能衔接时才保存
+            if (_bol是否自动保存数据)
+            {
+                using (da期间 bdHelper = new da期间())
+                {
+                    if (_bol上一会计年不衔接)
+                    {
+                        bdHelper.fn更新期间(_ds上一会计年, true);
+                    }
+                    if (_bol下一会计年不衔接)
+                    {
+                        bdHelper.fn更新期间(_ds下一会计年, true);
+                    }
                 }
             }
         }
