@@ -929,8 +929,10 @@ namespace BELROREN.WinUI
                 if (Msg.Question("确定要删除当前记录吗？") == DialogResult.Yes)
                 {
                     #region 先删除窗体上的数据库记录
+                    System.Data.DataRow _rowDeleted = null;
                     if (this.dataSource.Current != null)
                     {
+                        _rowDeleted = this.CurrentDataRow;
                         // Removing through the binding source marks the row as deleted in the
                         // table rather than dropping it. The update below needs that mark to find
                         // the row and issue the delete.
@@ -943,7 +945,18 @@ namespace BELROREN.WinUI
                         // Changes are accepted only after the update, which clears the deleted row
                         // from the dataset. Doing it earlier would discard the deletion before it
                         // reached the database.
-                        _da.fn更新CW凭证类别(this._dataCW凭证类别, true);
+                        try
+                        {
+                            _da.fn更新CW凭证类别(this._dataCW凭证类别, true);
+                        }
+                        catch
+                        {
+                            if (_rowDeleted != null && _rowDeleted.RowState == System.Data.DataRowState.Deleted)
+                            {
+                                _rowDeleted.RejectChanges();
+                            }
+                            throw;
+                        }
                         this.DataSource.DataTable.DataSet.AcceptChanges();            
                     }
 
