@@ -45,7 +45,7 @@ namespace BELROREN.Tests
                 Field<DataSelector>(form, "txt科目").SetRow(Row("SELECT * FROM CW会计科目 WHERE 科目编码 = '1001'"));
                 Field<TextBox>(form, "txt学费").Text = "1000.00";
                 Field<TextBox>(form, "txt住宿费").Text = "200.00";
-                Field<TextBox>(form, "txt滞纳金").Text = "50.00";
+                Field<TextBox>(form, "txt滞纳金").Text = "50.01";
                 Tool(form, "bar交学杂费", "btn生成凭证");
             });
 
@@ -59,8 +59,9 @@ namespace BELROREN.Tests
             {
                 da.fn查询CW凭证明细(saved, true, (int)voucher["凭证ID"]);
             }
-            Assert.Equal(new[] { "1 1001 1250.00 0.00 ", "2 500101 0.00 700.00 ", "3 2241 0.00 300.00 3", "4 500102 0.00 200.00 ",
-                "5 500104 0.00 25.00 ", "6 2241 0.00 25.00 3" },
+            // 50.01 split half and half: the lines take 25.01 and 25.00, so the credits still add up to the debit.
+            Assert.Equal(new[] { "1 1001 1250.01 0.00 ", "2 500101 0.00 700.00 ", "3 2241 0.00 300.00 3", "4 500102 0.00 200.00 ",
+                "5 500104 0.00 25.01 ", "6 2241 0.00 25.00 3" },
                 saved.CW凭证明细.Rows.Cast<DataRow>().Select(r => string.Join(" ", r["行次"], r["科目编码"], r["借方"], r["贷方"], r["项目ID"])));
         }
 

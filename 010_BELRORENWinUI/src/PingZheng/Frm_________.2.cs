@@ -1088,6 +1088,7 @@ namespace BELROREN.WinUI.PingZheng
                 if (txt学费.Text != string.Empty)
                 {
                     DataView dvL1 = new DataView(ds凭证模板.Tables[0], "类别='学费'", "类别", DataViewRowState.CurrentRows);
+                    decimal dec已分比例 = 0;
                     dec总金额 = decimal.Parse(txt学费.Text);
                     for (int j = 0; j < dvL1.Count; j++)
                     {
@@ -1120,10 +1121,12 @@ namespace BELROREN.WinUI.PingZheng
                                 dr行["项目编码"] = dvL1[j]["项目编码"];
                                 dr行["项目名称"] = dvL1[j]["项目名称"];
                                 // Each line takes its share of the fee by ratio, rounded to 2
-                                // places. Example: fee 1000 with ratios 1, 1, 1 gives 333.33 on
-                                // each line. The credits then total 999.99 while the debit line
-                                // holds 1000.
-                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * (decimal)dvL1[j]["比例"], 2);
+                                // places from the running ratio total, so the credits add up to
+                                // the fee. Example: fee 1000 with ratios 1, 1, 1 gives 333.33,
+                                // 333.34 and 333.33.
+                                decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
+                                dec已分比例 = dec已分比例 + (decimal)dvL1[j]["比例"];
+                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
                                 dr行["银行科目"] = dvL1[j]["银行科目"];
                                 dr行["部门核算"] = dvL1[j]["部门核算"];
                                 dr行["供应商往来"] = dvL1[j]["供应商往来"];
@@ -1188,6 +1191,7 @@ namespace BELROREN.WinUI.PingZheng
                     // Same scheme as 学费: proportional lines when any ratio is set, otherwise a
                     // single full-amount line.
                     DataView dvL1 = new DataView(ds凭证模板.Tables[0], "类别='住宿费'", "类别", DataViewRowState.CurrentRows);
+                    decimal dec已分比例 = 0;
                     dec总金额 = decimal.Parse(txt住宿费.Text);
                     for (int j = 0; j < dvL1.Count; j++)
                     {
@@ -1214,7 +1218,9 @@ namespace BELROREN.WinUI.PingZheng
                                 dr行["项目ID"] = dvL1[j]["项目ID"];
                                 dr行["项目编码"] = dvL1[j]["项目编码"];
                                 dr行["项目名称"] = dvL1[j]["项目名称"];
-                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * (decimal)dvL1[j]["比例"], 2);
+                                decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
+                                dec已分比例 = dec已分比例 + (decimal)dvL1[j]["比例"];
+                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
                                 dr行["银行科目"] = dvL1[j]["银行科目"];
                                 dr行["部门核算"] = dvL1[j]["部门核算"];
                                 dr行["供应商往来"] = dvL1[j]["供应商往来"];
@@ -1275,6 +1281,7 @@ namespace BELROREN.WinUI.PingZheng
                     // Same scheme as 学费: proportional lines when any ratio is set, otherwise a
                     // single full-amount line.
                     DataView dvL1 = new DataView(ds凭证模板.Tables[0], "类别='滞纳金'", "类别", DataViewRowState.CurrentRows);
+                    decimal dec已分比例 = 0;
                     dec总金额 = decimal.Parse(txt滞纳金.Text);
                     for (int j = 0; j < dvL1.Count; j++)
                     {
@@ -1301,7 +1308,9 @@ namespace BELROREN.WinUI.PingZheng
                                 dr行["项目ID"] = dvL1[j]["项目ID"];
                                 dr行["项目编码"] = dvL1[j]["项目编码"];
                                 dr行["项目名称"] = dvL1[j]["项目名称"];
-                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * (decimal)dvL1[j]["比例"], 2);
+                                decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
+                                dec已分比例 = dec已分比例 + (decimal)dvL1[j]["比例"];
+                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
                                 dr行["银行科目"] = dvL1[j]["银行科目"];
                                 dr行["部门核算"] = dvL1[j]["部门核算"];
                                 dr行["供应商往来"] = dvL1[j]["供应商往来"];
