@@ -378,7 +378,10 @@ namespace BELROREN.WinUI.ZhangBu
             {
                 if (dst科目.Text == string.Empty)
                 {
-                    grid明细账.Rows.Clear();
+                    if (grid明细账.DataSource == null)
+                        grid明细账.Rows.Clear();
+                    else
+                        this.dataSource.Filter = "";
                     return;
                 }
                 // The filter matches on ValueText, the account code, not the displayed Text.
