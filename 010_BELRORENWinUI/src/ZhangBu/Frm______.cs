@@ -480,7 +480,7 @@ namespace BELROREN.WinUI.ZhangBu
                 // Clearing the account text empties the grid rows rather than removing the filter.
                 if (this.dst科目.Text == string.Empty)
                 {
-                    this.grid日记账.Rows.Clear();
+                    this.dataSource.Filter = "1=0";
                 }
                 else
                 {
