@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# The web front-end (008) on http://127.0.0.1:${BELROREN_WEB_PORT:-8080}/ : builds it, starts the database
-# (scripts/db.sh), the crawler console (006, its service on http://127.0.0.1:47004/CrawlerSystem), Debian's
+# The web front-end (BELROREN.CrawlerWeb2) on http://127.0.0.1:${BELROREN_WEB_PORT:-8080}/ : builds it, starts the database
+# (scripts/db.sh), the crawler console (its service on http://127.0.0.1:47004/CrawlerSystem), Debian's
 # mono-fastcgi-server4 running the site and nginx-light in front of it, all on 127.0.0.1.
 #   bash scripts/web.sh start   install what is missing, build, start (the seeded admin: see README)
 #   bash scripts/web.sh stop    stop nginx, fastcgi and the crawler console (the database keeps running: scripts/db.sh stop)
@@ -9,9 +9,9 @@ cd "$(dirname "$0")/.."
 PORT=${BELROREN_WEB_PORT:-8080}
 FCGI=${BELROREN_FASTCGI_PORT:-9008}
 RUN=${BELROREN_WEB_RUN:-/tmp/belroren-web}
-SITE=$PWD/008_BELRORENCrawlerWeb2
+SITE=$PWD/BELROREN.CrawlerWeb2
 
-CRAWLER=$PWD/006_BELRORENCrawlerSystemConsoleApp/bin/Release/net48/BELROREN.CrawlerSystem.ConsoleApp.exe
+CRAWLER=$PWD/BELROREN.CrawlerSystem.ConsoleApp/bin/Release/net48/BELROREN.CrawlerSystem.ConsoleApp.exe
 
 stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -p "$RUN" -c "$RUN/nginx.conf" -s stop 2>/dev/null || true
@@ -36,7 +36,7 @@ case "$1" in
     mkdir -p "$RUN/logs" "$RUN/crawler/EventLog/BF/CrawlerSystem"
     # The crawler console in a folder of its own (its storage, indexes and METS transform), its commands on a pipe
     # that stays open, Mono's local event log with the source it writes to, and the screenshot tool it starts by name.
-    cp -r 003_BELRORENCrawlerLibrary/src/Transforms "$RUN/crawler/"
+    cp -r BELROREN.Crawler.Library/src/Transforms "$RUN/crawler/"
     cp "$(dirname "$CRAWLER")/SiteShoter.exe" "$RUN/crawler/"
     [ -p "$RUN/crawler/commands" ] || mkfifo "$RUN/crawler/commands"
     cd "$RUN/crawler"

@@ -1,5 +1,5 @@
 // Stands in for System.Web.UI.DataVisualization.Charting (Microsoft Chart Controls for ASP.NET, not in Mono): the
-// members the web's chart handler (008 welreRiaChart.ashx.cs) calls, drawing with System.Drawing.
+// members the web's chart handler (welreRiaChart.ashx.cs) calls, drawing with System.Drawing.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

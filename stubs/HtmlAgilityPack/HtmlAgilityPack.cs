@@ -1,4 +1,4 @@
-// Stands in for the customised HtmlAgilityPack the crawler (003) was written for: HtmlNode and
+// Stands in for the customised HtmlAgilityPack the crawler (BELROREN.Crawler.Library) was written for: HtmlNode and
 // HtmlAttribute share IHtmlBaseNode, XPath attribute steps (//@href, .//*/@*) give HtmlAttribute
 // items, SelectNodes gives an empty collection where nothing matches, and every parsed node has
 // one wrapper object, so nodes can be compared and used as keys. Parsing and XPath are handed on

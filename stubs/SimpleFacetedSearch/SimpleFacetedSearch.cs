@@ -1,5 +1,5 @@
 // Stands in for SimpleFacetedSearch of the Lucene.Net 2.9 contrib, which has no Lucene.Net 4.8 build. Written from its
-// one caller (002 SearchEngineCore.Search): for the hits of a query it counts the documents per indexed value of the
+// one caller (SearchEngineCore.Search): for the hits of a query it counts the documents per indexed value of the
 // given fields (per combination of values, joined by "|", when several fields are given), in term order.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stands in for SiteShoter.exe, the outside program the crawler (003 CrawlerSystem.ProcessBlog) starts to take a
+// Stands in for SiteShoter.exe, the outside program the crawler (CrawlerSystem.ProcessBlog) starts to take a
 // screenshot of a blog's front page. No browser renders here: it writes a blank white JPEG of the browser's size
 // where /Filename tells it. Arguments as the crawler passes them: /URL "<uri>" /Filename "<file>.jpg" /BrowserAutoSize 1
 // /JpegQuality 50 /DisableScrollBars 1 /BrowserTimeout 30000.

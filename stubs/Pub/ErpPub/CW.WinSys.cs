@@ -1,5 +1,5 @@
 // Stands in for the proprietary module CW.WinSys: the pickers of accounts, voucher categories and projects,
-// over the accounting program's own 004 queries.
+// over the accounting program's own BELROREN.DataAccess queries.
 using System.Data;
 using BELROREN.Common;
 using BELROREN.DataAccess;

@@ -1,5 +1,5 @@
-// The data types of ICrawlerSystemContract as 003's CrawlerSystemWrapper sends them: the names and namespaces of the
-// crawler's own types (003 BELROREN.Crawler.Library, 002 BELROREN.Search.Library), lists as arrays.
+// The data types of ICrawlerSystemContract as BELROREN.Crawler.Library's CrawlerSystemWrapper sends them: the names and namespaces of the
+// crawler's own types (BELROREN.Crawler.Library, BELROREN.Search.Library), lists as arrays.
 namespace BELROREN.CrawlerWeb2.CrawlerSystemApi
 {
     using System;

@@ -8,7 +8,7 @@ using System.Web.Security;
 
 namespace BELROREN.Tests
 {
-    // One request to the web (008) in WebHost's application domain, without a server: HttpContext.Current for the
+    // One request to the web in WebHost's application domain, without a server: HttpContext.Current for the
     // path and query, signed in as the given user with the roles the role provider gives (as the
     // web's RoleManagerModule does), the response body kept. Not public, like everything naming
     // System.Web types here: the test runner's own domain must not load System.Web (once started there, System.Web

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace BELROREN.Tests
 {
-    // The books: the ledger procedures through 004's calls, and the book forms through their query dialogs, on a small
+    // The books: the ledger procedures through BELROREN.DataAccess's calls, and the book forms through their query dialogs, on a small
     // set of vouchers of year 2001 counted by hand (its own periods, project 99, cash 500 and fund 500 carried from
     // 2000-12; the open period is 2001-02 meanwhile):
     //   9001 2001-01-05 记-1 posted    1001 借 1000 / 3001 贷 1000

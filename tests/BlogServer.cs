@@ -8,7 +8,7 @@ using System.Threading;
 namespace BELROREN.Tests
 {
     /// <summary>
-    /// Serves the small blog of tests/003/Blog on 127.0.0.1; "{base}" in a file becomes the
+    /// Serves the small blog of tests/Blog on 127.0.0.1; "{base}" in a file becomes the
     /// server's address.
     /// </summary>
     sealed class BlogServer : IDisposable
@@ -33,7 +33,7 @@ namespace BELROREN.Tests
 
         public static string Folder
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(BlogServer).Assembly.Location), "003", "Blog"); }
+            get { return Path.Combine(Path.GetDirectoryName(typeof(BlogServer).Assembly.Location), "Blog"); }
         }
 
         void Serve()

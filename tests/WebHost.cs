@@ -4,7 +4,7 @@ using System.Web.Hosting;
 
 namespace BELROREN.Tests
 {
-    // Runs a test of the web (008) in an ASP.NET application domain of its own, whose Web.config (tests/008/Web.config)
+    // Runs a test of the web in an ASP.NET application domain of its own, whose Web.config (tests/Web.config)
     // is the web's configuration: a site folder with that Web.config and, as its bin, the tests' folder. The domain is
     // made from a domain in between, so that System.Web never starts in the test runner's own domain.
     public class WebHost : MarshalByRefObject

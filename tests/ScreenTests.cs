@@ -17,7 +17,7 @@ using Api = BELROREN.CrawlerWeb2.CrawlerSystemApi;
 
 namespace BELROREN.Tests
 {
-    // The test blog (tests/003/Blog) added on the web's "Add watch points" screen and crawled by the crawler's service
+    // The test blog (tests/Blog) added on the web's "Add watch points" screen and crawled by the crawler's service
     // hosted on 127.0.0.1, as the console program runs it; the web user screens-user has that service as its own.
     public sealed class CrawledBlog : IDisposable
     {

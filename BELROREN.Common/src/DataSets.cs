@@ -3,7 +3,7 @@ using System.Data;
 
 namespace BELROREN.Common
 {
-    // The typed DataSets that 004 fills and 010 binds: tables and columns as their users read them.
+    // The typed DataSets that BELROREN.DataAccess fills and BELROREN.WinUI binds: tables and columns as their users read them.
 
     internal static class DataSetColumns
     {

@@ -19,7 +19,7 @@ namespace BELROREN.CrawlerWeb2.CrawlerSystemApi
         }
 
         /// <summary>
-        /// The binding is the one 001's RemoteEndpoint builds for the address, which the crawler console hosts
+        /// The binding is the one BELROREN.WCF.Communication's RemoteEndpoint builds for the address, which the crawler console hosts
         /// ICrawlerSystemContract with; the named binding the callers pass ("WSHttpBinding_ICrawlerSystemContract")
         /// can't be read from configuration under Mono.
         /// </summary>

@@ -17,7 +17,7 @@ using Xunit;
 namespace BELROREN.Tests
 {
     /// <summary>
-    /// The crawler as the console program (006) runs it: the service hosted on 127.0.0.1, the
+    /// The crawler as the console program runs it: the service hosted on 127.0.0.1, the
     /// processing loop, and the program's own commands.
     /// </summary>
     public class CrawlerConsoleTests : IDisposable
@@ -102,7 +102,7 @@ namespace BELROREN.Tests
         public void TheProgramRunsItsCommandsFromPipedInputAndQuits()
         {
             var test = Path.GetDirectoryName(typeof(CrawlerConsoleTests).Assembly.Location);
-            var program = Path.Combine(test, "..", "..", "..", "..", "006_BELRORENCrawlerSystemConsoleApp", "bin",
+            var program = Path.Combine(test, "..", "..", "..", "..", "BELROREN.CrawlerSystem.ConsoleApp", "bin",
                                        Path.GetFileName(Path.GetDirectoryName(test)), "net48", "BELROREN.CrawlerSystem.ConsoleApp.exe");
             var start = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(program) + "\"")
             {
