@@ -829,6 +829,17 @@ namespace BELROREN.WinUI.PingZheng
             grid模板明细.ReSetColumnsFormat(true);
         }
         /// <summary>
+        /// 按比例分摊：one line's share of the amount, rounded to 2 places from the running ratio total
+        /// (dec已分比例, which the line's ratio is added to), so the lines add up to the amount. Example:
+        /// 1000 with ratios 1, 1, 1 gives 333.33, 333.34 and 333.33.
+        /// </summary>
+        private static decimal fn按比例分摊(decimal dec总金额, decimal dec比例合计, ref decimal dec已分比例, decimal dec比例)
+        {
+            decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
+            dec已分比例 = dec已分比例 + dec比例;
+            return MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
+        }
+        /// <summary>
         /// Checks all required fields and collects every message into str错误, not just the first.
         /// Returns false if any check failed. Each message begins with a label that the click
         /// handler searches for to decide focus.
@@ -1120,13 +1131,7 @@ namespace BELROREN.WinUI.PingZheng
                                 dr行["项目ID"] = dvL1[j]["项目ID"];
                                 dr行["项目编码"] = dvL1[j]["项目编码"];
                                 dr行["项目名称"] = dvL1[j]["项目名称"];
-                                // Each line takes its share of the fee by ratio, rounded to 2
-                                // places from the running ratio total, so the credits add up to
-                                // the fee. Example: fee 1000 with ratios 1, 1, 1 gives 333.33,
-                                // 333.34 and 333.33.
-                                decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
-                                dec已分比例 = dec已分比例 + (decimal)dvL1[j]["比例"];
-                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
+                                dr行["贷方"] = fn按比例分摊(dec总金额, dec比例合计, ref dec已分比例, (decimal)dvL1[j]["比例"]);
                                 dr行["银行科目"] = dvL1[j]["银行科目"];
                                 dr行["部门核算"] = dvL1[j]["部门核算"];
                                 dr行["供应商往来"] = dvL1[j]["供应商往来"];
@@ -1218,9 +1223,7 @@ namespace BELROREN.WinUI.PingZheng
                                 dr行["项目ID"] = dvL1[j]["项目ID"];
                                 dr行["项目编码"] = dvL1[j]["项目编码"];
                                 dr行["项目名称"] = dvL1[j]["项目名称"];
-                                decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
-                                dec已分比例 = dec已分比例 + (decimal)dvL1[j]["比例"];
-                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
+                                dr行["贷方"] = fn按比例分摊(dec总金额, dec比例合计, ref dec已分比例, (decimal)dvL1[j]["比例"]);
                                 dr行["银行科目"] = dvL1[j]["银行科目"];
                                 dr行["部门核算"] = dvL1[j]["部门核算"];
                                 dr行["供应商往来"] = dvL1[j]["供应商往来"];
@@ -1308,9 +1311,7 @@ namespace BELROREN.WinUI.PingZheng
                                 dr行["项目ID"] = dvL1[j]["项目ID"];
                                 dr行["项目编码"] = dvL1[j]["项目编码"];
                                 dr行["项目名称"] = dvL1[j]["项目名称"];
-                                decimal dec已分金额 = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2);
-                                dec已分比例 = dec已分比例 + (decimal)dvL1[j]["比例"];
-                                dr行["贷方"] = MathEx.Round(dec总金额 / dec比例合计 * dec已分比例, 2) - dec已分金额;
+                                dr行["贷方"] = fn按比例分摊(dec总金额, dec比例合计, ref dec已分比例, (decimal)dvL1[j]["比例"]);
                                 dr行["银行科目"] = dvL1[j]["银行科目"];
                                 dr行["部门核算"] = dvL1[j]["部门核算"];
                                 dr行["供应商往来"] = dvL1[j]["供应商往来"];
