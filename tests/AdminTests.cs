@@ -110,6 +110,8 @@ namespace BELROREN.Tests
                 var edited = (ServiceApis)Model(Admin<ServiceApiController>("/Admin/ServiceApi/Details").Details(id));
                 Assert.Equal("admin-test-edited", edited.Name);
                 Assert.Equal(shown.CreatedDate, edited.CreatedDate);
+                // Its Test link tests a registered address only.
+                Assert.IsType<HttpNotFoundResult>(Admin<StatusController>("/Admin/Status/TestWebService").TestWebService("http://127.0.0.1:3/Elsewhere"));
 
                 // A service in use: the user who chose it is left without one, its mappings go with it.
                 Admin<UserToServiceMappingController>("/Admin/UserToServiceMapping/Select").Select(id, UserId);

@@ -151,6 +151,15 @@ DELETE FROM 期间 WHERE 年 = 2001; DELETE FROM CW项目 WHERE 项目ID = 99;";
                 }, () =>
                 {
                     DataTableEditor grid = Field<DataTableEditor>(list, "dte余额表");
+                    // The 科目 box narrows the list to an account and its sub-accounts; cleared, it shows them all again.
+                    DataSelector account = Field<DataSelector>(list, "dst科目");
+                    int all = grid.Rows.Count;
+                    account.Text = "库存现金";
+                    account.ValueText = "1001";
+                    Assert.Equal(new[] { "1001" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["科目编码"].Value));
+                    account.Text = "";
+                    account.ValueText = "";
+                    Assert.Equal(all, grid.Rows.Count);
                     grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["科目编码"].Value == "3001").Cells[0];
                     Tool(list, "dts余额表", "btn明细账");
                 });

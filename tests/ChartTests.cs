@@ -23,6 +23,14 @@ namespace BELROREN.Tests
                     Assert.Equal(ImageFormat.Png, image.RawFormat);
                     Assert.Equal(new Size(300, 120), image.Size);
                 }
+
+                // A size beyond the largest is drawn at the largest.
+                context = WebRequest.Begin("/welreRiaChart.ashx", "data=01.01.2024,1,2,0,0,3&width=100000&height=100000");
+                new WelreRiaChart().ProcessRequest(context);
+                using (var image = Image.FromStream(new MemoryStream(WebRequest.Sent(context))))
+                {
+                    Assert.Equal(new Size(2000, 2000), image.Size);
+                }
             });
         }
     }

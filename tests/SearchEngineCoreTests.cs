@@ -98,6 +98,9 @@ namespace BELROREN.Tests
         {
             Assert.Equal(new[] { 1, 2 }, Ids(Search("Id:[1 TO 2]")).OrderBy(i => i));
             Assert.Equal(new[] { 2, 3 }, Ids(Search("Created:[2020-02-01 TO 2021-12-31]")).OrderBy(i => i));
+            // "*" leaves that end of the range open.
+            Assert.Equal(new[] { 1, 2 }, Ids(Search("Id:[* TO 2]")).OrderBy(i => i));
+            Assert.Equal(new[] { 2, 3 }, Ids(Search("Created:[2020-02-01 TO *]")).OrderBy(i => i));
         }
 
         [Fact]

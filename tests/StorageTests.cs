@@ -44,6 +44,18 @@ namespace BELROREN.Tests
             Assert.Equal(id, host.Description.Id);
             Assert.Equal(new[] { "http://blog.test/post-1.html" }, host.Unknown.Select(c => c.Key));
             Assert.True(restarted.NextId() > restarted.GetHost(new Uri("http://other.test/")).Description.Id);
+
+            // A watch point takes the unknowns it matches, and one deleted stays deleted.
+            var watchPoint = new SystemHostWatchPoint("http://blog.test/feed.xml", host, restarted.NextId(), SystemWatchPointType.RssBlogPost, "blog");
+            watchPoint.AddLink("http://blog.test/post-1.html");
+            watchPoint.RebuildRules();
+            Assert.Equal(new[] { "http://blog.test/post-1.html" }, host.AddWatchPoint(watchPoint));
+            restarted.Save();
+            restarted = new HostStorage();
+            Assert.Empty(restarted.GetHost(new Uri("http://blog.test/")).Unknown);
+            Assert.True(restarted.DeleteWatchPoint(watchPoint.Description.Id));
+            restarted.Save();
+            Assert.Empty(new HostStorage().GetHost(new Uri("http://blog.test/")).WatchPoints);
         }
 
         [Fact]

@@ -15,6 +15,8 @@ namespace BELROREN.CrawlerWeb2
     /// </summary>
     public class WelreRiaChart : IHttpHandler
     {
+        private const int MaxSize = 2000;
+
         public bool IsReusable
         {
             get
@@ -27,8 +29,9 @@ namespace BELROREN.CrawlerWeb2
         {
             context.Response.ContentType = "image/png";
             context.Response.ContentEncoding = Encoding.UTF8;
-            var width = int.Parse(context.Request["width"] ?? "580");
-            var height = int.Parse(context.Request["height"] ?? "200");
+            // The size is capped, so a request cannot make the server draw a bitmap of any size.
+            var width = Math.Min(int.Parse(context.Request["width"] ?? "580"), MaxSize);
+            var height = Math.Min(int.Parse(context.Request["height"] ?? "200"), MaxSize);
             Chart chart = new Chart
             {
                 Width = width,

@@ -700,12 +700,14 @@ namespace BELROREN.Crawler.Library.Core
                                 try
                                 {
                                     BlogEntity[] results;
-                                      Process(new Uri(queuedUriState.Object.FromUri), processSystemHostWatchPoint, out results);
-                                    // A retry marks the state Finished whenever Process does not
-                                    // throw, even if the page still matched no rule. In that case
-                                    // Process has already written a new Queued state for the URI.
+                                    // A page that still matches no rule keeps the new Queued state
+                                    // that Process has written for it, for the next retry. Any
+                                    // other page is marked Finished; an address already known
+                                    // gives no entities.
+                                    if (Process(new Uri(queuedUriState.Object.FromUri), processSystemHostWatchPoint, out results) == ProcessUriStates.GenerateNewRule)
+                                        continue;
                                     queuedUriState.Object.Value = UriStates.Finished;
-                                    queuedUriState.Object.Message = string.Format("Found {0} entities", results.Count());
+                                    queuedUriState.Object.Message = string.Format("Found {0} entities", results == null ? 0 : results.Count());
                                     queuedUriState.Object.Modified = DateTime.Now;
                                     _uriState.Update( queuedUriState.Object);
                                 }

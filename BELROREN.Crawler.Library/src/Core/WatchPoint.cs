@@ -651,8 +651,8 @@ namespace BELROREN.Crawler.Library.Core
                 // Unknown would invalidate the enumeration.
                 foreach (var key in tmp)
                 {
-                    // Removing unknowns here does not set UnknownsChanged.
                     _unknown.Remove(key);
+                    UnknownsChanged = true;
                 }
 
                 return tmp;
@@ -662,7 +662,10 @@ namespace BELROREN.Crawler.Library.Core
         public bool RemoveWatchPoint(SystemHostWatchPoint wp)
         {
             lock (_watchPoints)
+            {
+                WatchPointChanged = true;
                 return _watchPoints.Remove(wp);
+            }
         }
     }
 }

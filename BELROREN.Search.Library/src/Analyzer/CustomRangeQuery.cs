@@ -35,10 +35,10 @@ namespace BELROREN.Search.Library.Analyzer
 			{
 				if (facets.Type == SearchFieldTypes.Integer)
 				{
-					// int.Parse throws on non-integer bounds, including the "*" of open-ended
-					// ranges.
-					var intValue = int.Parse(part1);
-					var intValue2 = int.Parse(part2);
+					// The parser gives the "*" of an open-ended range as null, which leaves that end
+					// open. int.Parse throws on other non-integer bounds.
+					var intValue = part1 == null ? (int?)null : int.Parse(part1);
+					var intValue2 = part2 == null ? (int?)null : int.Parse(part2);
 					var rangeNumeric = NumericRangeQuery.NewInt32Range(field, intValue, intValue2, startInclusive, endInclusive);
 					return rangeNumeric;
 				}
@@ -46,11 +46,11 @@ namespace BELROREN.Search.Library.Analyzer
 				{
 					// Bounds parse with the current culture, so the same text can give different
 					// ticks on differently configured machines.
-					var dateValue = System.DateTime.Parse(part1);
-					var dateValue2 = System.DateTime.Parse(part2);
+					var dateValue = part1 == null ? (long?)null : System.DateTime.Parse(part1).Ticks;
+					var dateValue2 = part2 == null ? (long?)null : System.DateTime.Parse(part2).Ticks;
 					// Ticks must match the long values indexed for this field, or the range finds
 					// nothing.
-					var rangeNumeric = NumericRangeQuery.NewInt64Range(field, dateValue.Ticks, dateValue2.Ticks, startInclusive, endInclusive);
+					var rangeNumeric = NumericRangeQuery.NewInt64Range(field, dateValue, dateValue2, startInclusive, endInclusive);
 					return rangeNumeric;
 				}
 			}

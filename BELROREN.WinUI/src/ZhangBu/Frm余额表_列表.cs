@@ -242,11 +242,10 @@ namespace BELROREN.WinUI.ZhangBu
         {
             try
             {
-                // Clearing the selector empties the grid rather than removing the filter; the data
-                // only comes back with a new query.
+                // Clearing the selector removes the filter, so the grid shows the whole result.
                 if (dst科目.Text == string.Empty)
                 {
-                    dte余额表.Rows.Clear();
+                    dataSource.Filter = "";
                 }
                 else
                 {
